@@ -1,0 +1,32 @@
+using UnityEngine;
+
+namespace TextEffects
+{
+	public class TextMeshEffect : TextEffectBase
+	{
+		public TextMeshEffectBase TextEffect;
+		public int CharIndexOffset;
+
+		public override void Init(TextSynchronizer textSynchronizer)
+		{
+			base.Init(textSynchronizer);
+
+			if (TextEffect == null)
+			{
+				Debug.LogWarning("Can't find TextEffect!");
+				return;
+			}
+
+			TextEffect.Init(TextSynchronizer.Phrases.Text.Length);
+		}
+
+		public override void OnTimingMoving(Timing timing, float progress)
+		{
+			// Finds the first copy of the timing text only, then adds the spoken share of its
+			// length.
+			int index = TextSynchronizer.Phrases.Text.IndexOf(timing.Text) + (int)(progress * timing.Text.Length);
+
+			TextEffect.OnCharProgress(index + CharIndexOffset);
+		}
+	}
+}

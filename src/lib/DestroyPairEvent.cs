@@ -1,0 +1,14 @@
+using UnityEngine;
+
+
+namespace lib
+{ 
+    /// <summary>
+    /// Event whose only payload is the target GameObject.
+    /// </summary>
+    public class DestroyPairEvent : CustomEvent
+    {
+        public GameObject target { get; set; }
+
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+
+namespace lib
+{ 
+    /// <summary>
+    /// Event whose only payload is the target GameObject.
+    /// </summary>
+    public class MakePairEvent : CustomEvent
+    {
+        public GameObject target { get; set; }
+    }
+}
