@@ -1,0 +1,7 @@
+namespace lib
+{
+    public class NextActivityEvent : CustomEvent
+    {
+        public bool isEnabled { get; set; }
+    }
+}

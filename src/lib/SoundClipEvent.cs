@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace lib
+{
+    public class SoundClipEvent : CustomEvent
+    {
+        public AudioClip audioClip { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace lib
+{
+    public class SwitchEvent : CustomEvent
+    {
+    }
+}

@@ -1,0 +1,40 @@
+// Stand-in for Unity's Camera (not Unity's code): screen and world are the same plane, one unit a pixel.
+namespace UnityEngine
+{
+    public partial class Camera : Behaviour
+    {
+        public float fieldOfView = 60;
+        public float orthographicSize = 5;
+        public bool orthographic;
+        public float nearClipPlane = 0.3f, farClipPlane = 1000;
+        public Color backgroundColor;
+        public int cullingMask = -1;
+        public float depth;
+
+        public static Camera main
+        {
+            get
+            {
+                GameObject go = GameObject.FindGameObjectWithTag("MainCamera");
+                return go != null ? go.GetComponent<Camera>() : Object.FindObjectOfType<Camera>();
+            }
+        }
+
+        public Vector3 ScreenToWorldPoint(Vector3 p) => new Vector3(p.x, p.y, transform.position.z + p.z);
+        public Vector3 WorldToScreenPoint(Vector3 p) => new Vector3(p.x, p.y, p.z - transform.position.z);
+        public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
+        public Ray ScreenPointToRay(Vector3 p) => new Ray(new Vector3(p.x, p.y, transform.position.z), Vector3.forward);
+    }
+
+    public static partial class Screen
+    {
+        public static int width { get; set; } = 1920;
+        public static int height { get; set; } = 1080;
+        public static float dpi => 96;
+        public static bool fullScreen { get; set; }
+        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
+        public static int sleepTimeout { get; set; }
+    }
+
+    public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
+}

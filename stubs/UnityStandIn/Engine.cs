@@ -1,0 +1,180 @@
+// Stand-in for Unity's Time, Debug, Application, attributes, ScriptableObject and plain assets (not Unity's code).
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static partial class Time
+    {
+        public static float time { get; private set; }
+        public static float unscaledTime { get; private set; }
+        public static float deltaTime => Host.FrameTime * timeScale;
+        public static float unscaledDeltaTime => Host.FrameTime;
+        public static float smoothDeltaTime => deltaTime;
+        public static float fixedDeltaTime { get; set; } = Host.FrameTime;
+        public static float fixedTime => time;
+        public static float timeScale { get; set; } = 1;
+        public static int frameCount { get; private set; }
+        public static float realtimeSinceStartup => unscaledTime;
+        public static float timeSinceLevelLoad => time - levelLoadTime;
+        static float levelLoadTime;
+
+        internal static void Tick(float dt)
+        {
+            time += dt * timeScale;
+            unscaledTime += dt;
+            frameCount++;
+        }
+
+        internal static void ResetClock()
+        {
+            time = unscaledTime = levelLoadTime = 0;
+            frameCount = 0;
+            timeScale = 1;
+        }
+
+        internal static void LevelLoaded() => levelLoadTime = time;
+    }
+
+    public static partial class Debug
+    {
+        public static bool isDebugBuild => true;
+        static void Write(string kind, object message) => Host.Log?.WriteLine(kind + message);
+        public static void Log(object message) => Write("", message);
+        public static void Log(object message, Object context) => Write("", message);
+        public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
+        public static void LogWarning(object message) => Write("warning: ", message);
+        public static void LogWarning(object message, Object context) => Write("warning: ", message);
+        public static void LogError(object message) => Write("error: ", message);
+        public static void LogError(object message, Object context) => Write("error: ", message);
+        public static void LogErrorFormat(string format, params object[] args) => Write("error: ", string.Format(format, args));
+        public static void LogException(Exception exception) => Write("exception: ", exception);
+        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0) { }
+    }
+
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum SystemLanguage { English = 10, Greek = 13, Unknown = 43 }
+
+    public static partial class Application
+    {
+        static string persistent;
+
+        /// <summary>The data root: the Data folder beside the program (src/Data is copied there).</summary>
+        public static string dataPath => Path.Combine(AppContext.BaseDirectory, "Data");
+        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
+        public static string persistentDataPath => persistent;
+        public static string temporaryCachePath => Path.Combine(persistent, "Cache");
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
+        public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
+        public static bool isEditor => false;
+        public static bool isPlaying => true;
+        public static bool isFocused => true;
+        public static string version { get; set; } = "1.0";
+        public static string productName => "Game";
+        public static string identifier => "game";
+        public static int targetFrameRate { get; set; } = -1;
+        public static bool runInBackground { get; set; }
+        public static SystemLanguage systemLanguage => SystemLanguage.English;
+        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+
+        /// <summary>Set by Quit, for the host to see.</summary>
+        public static bool quitRequested { get; private set; }
+        public static string lastOpenedURL { get; private set; }
+        public static void Quit() => quitRequested = true;
+        public static void OpenURL(string url) => lastOpenedURL = url;
+
+        internal static void SetPersistentDataPath(string path)
+        {
+            persistent = path;
+            Directory.CreateDirectory(path);
+            quitRequested = false;
+        }
+    }
+
+    public static partial class Host
+    {
+        /// <summary>Points persistentDataPath at a folder of the host's choosing; PlayerPrefs follow it.</summary>
+        public static void SetPersistentDataPath(string path)
+        {
+            Application.SetPersistentDataPath(path);
+            PlayerPrefs.Reload();
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
+    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
+    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
+    [AttributeUsage(AttributeTargets.Field)] public class MinAttribute : Attribute { public MinAttribute(float min) { } }
+    [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
+    [AttributeUsage(AttributeTargets.Field)] public class MultilineAttribute : Attribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type a) { } public RequireComponent(Type a, Type b) { } }
+    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
+    [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
+    [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteAlways : Attribute { }
+    [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
+    [AttributeUsage(AttributeTargets.Class)] public sealed class CreateAssetMenuAttribute : Attribute { public string fileName { get; set; } public string menuName { get; set; } public int order { get; set; } }
+    [AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string name) { } }
+    [AttributeUsage(AttributeTargets.Class)] public sealed class DefaultExecutionOrder : Attribute { public DefaultExecutionOrder(int order) { } }
+
+    public partial class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
+        public static ScriptableObject CreateInstance(Type type)
+        {
+            var so = (ScriptableObject)Activator.CreateInstance(type, true);
+            so.name = type.Name;
+            return so;
+        }
+    }
+
+    public partial class Texture : Object
+    {
+        public virtual int width { get; set; } = 1;
+        public virtual int height { get; set; } = 1;
+    }
+
+    public partial class Texture2D : Texture
+    {
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+    }
+
+    public partial class Sprite : Object
+    {
+        public Texture2D texture { get; set; }
+        public Rect rect => texture == null ? new Rect(0, 0, 1, 1) : new Rect(0, 0, texture.width, texture.height);
+        public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, pivot = pivot, name = texture?.name };
+    }
+
+    public partial class Material : Object
+    {
+        public Color color { get; set; } = Color.white;
+        public Shader shader { get; set; }
+        public Texture mainTexture { get; set; }
+        public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source) { color = source.color; shader = source.shader; mainTexture = source.mainTexture; }
+    }
+
+    public partial class Shader : Object
+    {
+        public static Shader Find(string name) => new Shader { name = name };
+    }
+
+    public partial class TextAsset : Object
+    {
+        readonly string content;
+        public TextAsset() : this("") { }
+        public TextAsset(string text) { content = text; }
+        public string text => content;
+        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(content);
+    }
+
+    public partial class Font : Object
+    {
+    }
+}

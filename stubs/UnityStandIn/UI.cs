@@ -1,0 +1,371 @@
+// Stand-in for UnityEngine.UI and the canvas components (not Unity's code). No rendering: controls keep their
+// state, answer the host's pointer events and typing, and fire their UnityEvents.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine
+{
+    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+
+    public partial class Canvas : Behaviour
+    {
+        public RenderMode renderMode;
+        public Camera worldCamera;
+        public int sortingOrder;
+        public bool overrideSorting;
+        public float scaleFactor = 1;
+        public static void ForceUpdateCanvases() { }
+    }
+
+    public partial class CanvasGroup : Behaviour
+    {
+        public float alpha = 1;
+        public bool interactable = true;
+        public bool blocksRaycasts = true;
+        public bool ignoreParentGroups;
+    }
+
+    public partial class CanvasRenderer : Component
+    {
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public partial class Graphic : UIBehaviour
+    {
+        [SerializeField] protected Color m_Color = Color.white;
+        public bool raycastTarget = true;
+        public virtual Color color { get => m_Color; set => m_Color = value; }
+        public RectTransform rectTransform => transform as RectTransform;
+        public Canvas canvas => GetComponentInParent<Canvas>();
+        public Material material { get; set; }
+        public virtual void SetAllDirty() { }
+        public virtual void SetVerticesDirty() { }
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { m_Color.a = alpha; }
+        public void CrossFadeColor(Color target, float duration, bool ignoreTimeScale, bool useAlpha) { m_Color = target; }
+    }
+
+    public partial class MaskableGraphic : Graphic
+    {
+        public bool maskable = true;
+    }
+
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+    public enum HorizontalWrapMode { Wrap, Overflow }
+    public enum VerticalWrapMode { Truncate, Overflow }
+
+    public partial class Text : MaskableGraphic
+    {
+        [SerializeField] protected string m_Text = "";
+        public Font font;
+        public int fontSize = 14;
+        public FontStyle fontStyle;
+        public TextAnchor alignment;
+        public bool supportRichText = true;
+        public bool resizeTextForBestFit;
+        public HorizontalWrapMode horizontalOverflow;
+        public VerticalWrapMode verticalOverflow;
+        public float lineSpacing = 1;
+
+        public virtual string text
+        {
+            get => m_Text;
+            set
+            {
+                if (m_Text == (value ?? "")) return;
+                m_Text = value ?? "";
+                SetVerticesDirty();
+            }
+        }
+
+        /// <summary>No font metrics: each character is taken as half the font size wide, each line as one size high.</summary>
+        public float preferredWidth => (m_Text ?? "").Split('\n').Max(l => l.Length) * fontSize * 0.5f;
+        public float preferredHeight => (m_Text ?? "").Split('\n').Length * fontSize * lineSpacing;
+    }
+
+    public partial class Image : MaskableGraphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+        [SerializeField] Sprite m_Sprite;
+        public Sprite overrideSprite;
+        public Type type;
+        public FillMethod fillMethod;
+        public float fillAmount = 1;
+        public bool preserveAspect;
+        public bool fillClockwise = true;
+        public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
+        public void SetNativeSize() { }
+    }
+
+    public partial class RawImage : MaskableGraphic
+    {
+        public Texture texture;
+        public Rect uvRect = new Rect(0, 0, 1, 1);
+    }
+
+    [Serializable]
+    public struct SpriteState
+    {
+        public Sprite highlightedSprite;
+        public Sprite pressedSprite;
+        public Sprite selectedSprite;
+        public Sprite disabledSprite;
+    }
+
+    [Serializable]
+    public struct ColorBlock
+    {
+        public Color normalColor, highlightedColor, pressedColor, selectedColor, disabledColor;
+        public float colorMultiplier, fadeDuration;
+        public static ColorBlock defaultColorBlock => new ColorBlock { normalColor = Color.white, highlightedColor = Color.white, pressedColor = Color.white, selectedColor = Color.white, disabledColor = Color.gray, colorMultiplier = 1, fadeDuration = 0.1f };
+    }
+
+    public partial class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
+    {
+        public enum Transition { None, ColorTint, SpriteSwap, Animation }
+        [SerializeField] bool m_Interactable = true;
+        public Graphic targetGraphic;
+        public Transition transition = Transition.ColorTint;
+        public SpriteState spriteState;
+        public ColorBlock colors = ColorBlock.defaultColorBlock;
+
+        public bool interactable { get => m_Interactable; set => m_Interactable = value; }
+        public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
+
+        /// <summary>Interactable, and no CanvasGroup above it turns interaction off.</summary>
+        public virtual bool IsInteractable()
+        {
+            if (!m_Interactable) return false;
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                foreach (CanvasGroup g in t.GetComponents<CanvasGroup>())
+                {
+                    if (g.enabled && !g.interactable) return false;
+                    if (g.enabled && g.ignoreParentGroups) return true;
+                }
+            }
+            return true;
+        }
+
+        public virtual void Select() => EventSystem.current.SetSelectedGameObject(gameObject);
+        public virtual void OnPointerDown(PointerEventData eventData) { }
+        public virtual void OnPointerUp(PointerEventData eventData) { }
+        public virtual void OnPointerEnter(PointerEventData eventData) { }
+        public virtual void OnPointerExit(PointerEventData eventData) { }
+        public virtual void OnSelect(BaseEventData eventData) { }
+        public virtual void OnDeselect(BaseEventData eventData) { }
+    }
+
+    public partial class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    {
+        [Serializable] public class ButtonClickedEvent : UnityEvent { }
+        [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
+
+        void Press()
+        {
+            if (IsActive() && IsInteractable()) m_OnClick.Invoke();
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData.button == PointerEventData.InputButton.Left) Press();
+        }
+
+        public virtual void OnSubmit(BaseEventData eventData) => Press();
+    }
+
+    public partial class Toggle : Selectable, IPointerClickHandler
+    {
+        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
+        [SerializeField] bool m_IsOn;
+        [SerializeField] ToggleGroup m_Group;
+        public Graphic graphic;
+        public ToggleEvent onValueChanged = new ToggleEvent();
+
+        public ToggleGroup group
+        {
+            get => m_Group;
+            set
+            {
+                m_Group?.toggles.Remove(this);
+                m_Group = value;
+                m_Group?.toggles.Add(this);
+            }
+        }
+
+        public bool isOn
+        {
+            get => m_IsOn;
+            set => Set(value, true);
+        }
+
+        public void SetIsOnWithoutNotify(bool value) => Set(value, false);
+
+        void Set(bool value, bool notify)
+        {
+            if (m_IsOn == value) return;
+            if (!value && m_Group != null && !m_Group.allowSwitchOff && m_Group.toggles.Count(t => t.m_IsOn) == 1) return;
+            m_IsOn = value;
+            if (value && m_Group != null) foreach (Toggle t in m_Group.toggles.Where(t => t != this && t.m_IsOn).ToList()) t.Set(false, true);
+            if (graphic != null) graphic.enabled = value;
+            if (notify) onValueChanged.Invoke(value);
+        }
+
+        void Awake()
+        {
+            m_Group?.toggles.Add(this);
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (IsActive() && IsInteractable()) isOn = !isOn;
+        }
+    }
+
+    public partial class ToggleGroup : UIBehaviour
+    {
+        internal readonly List<Toggle> toggles = new List<Toggle>();
+        public bool allowSwitchOff;
+        public bool AnyTogglesOn() => toggles.Any(t => t.isOn);
+        public IEnumerable<Toggle> ActiveToggles() => toggles.Where(t => t.isOn);
+        public void SetAllTogglesOff() { bool a = allowSwitchOff; allowSwitchOff = true; foreach (Toggle t in toggles.ToList()) t.isOn = false; allowSwitchOff = a; }
+    }
+
+    public partial class Slider : Selectable, IDragHandler, IInitializePotentialDragHandler
+    {
+        public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
+        [Serializable] public class SliderEvent : UnityEvent<float> { }
+        [SerializeField] float m_Value;
+        public float minValue;
+        public float maxValue = 1;
+        public bool wholeNumbers;
+        public Direction direction;
+        public RectTransform fillRect;
+        public RectTransform handleRect;
+        public SliderEvent onValueChanged = new SliderEvent();
+
+        public float value { get => m_Value; set => Set(value, true); }
+        public float normalizedValue
+        {
+            get => Mathf.Approximately(minValue, maxValue) ? 0 : Mathf.InverseLerp(minValue, maxValue, m_Value);
+            set => this.value = Mathf.Lerp(minValue, maxValue, value);
+        }
+        public void SetValueWithoutNotify(float v) => Set(v, false);
+
+        void Set(float v, bool notify)
+        {
+            v = Mathf.Clamp(v, minValue, maxValue);
+            if (wholeNumbers) v = Mathf.Round(v);
+            if (m_Value == v) return;
+            m_Value = v;
+            if (notify) onValueChanged.Invoke(v);
+        }
+
+        /// <summary>The pointer's x across the slider's rect sets the value.</summary>
+        void FromPointer(PointerEventData eventData)
+        {
+            if (!IsInteractable()) return;
+            RectTransform rt = transform as RectTransform;
+            if (rt == null) return;
+            Vector3 local = rt.InverseTransformPoint(eventData.position);
+            Rect r = rt.rect;
+            normalizedValue = r.width == 0 ? 0 : Mathf.Clamp01((local.x - r.xMin) / r.width);
+        }
+
+        public override void OnPointerDown(PointerEventData eventData) => FromPointer(eventData);
+        public void OnDrag(PointerEventData eventData) => FromPointer(eventData);
+        public void OnInitializePotentialDrag(PointerEventData eventData) { }
+    }
+
+    public partial class Scrollbar : Selectable
+    {
+        [Serializable] public class ScrollEvent : UnityEvent<float> { }
+        public float value;
+        public float size = 1;
+        public ScrollEvent onValueChanged = new ScrollEvent();
+    }
+
+    public partial class ScrollRect : UIBehaviour
+    {
+        [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
+        public RectTransform content;
+        public RectTransform viewport;
+        public bool horizontal = true;
+        public bool vertical = true;
+        public Scrollbar verticalScrollbar;
+        public Scrollbar horizontalScrollbar;
+        public ScrollRectEvent onValueChanged = new ScrollRectEvent();
+        public float verticalNormalizedPosition { get; set; } = 1;
+        public float horizontalNormalizedPosition { get; set; }
+        public Vector2 normalizedPosition { get => new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); set { horizontalNormalizedPosition = value.x; verticalNormalizedPosition = value.y; } }
+        public Vector2 velocity { get; set; }
+        public void StopMovement() => velocity = Vector2.zero;
+    }
+
+    public partial class LayoutGroup : UIBehaviour
+    {
+        public RectOffset padding = new RectOffset();
+        public TextAnchor childAlignment;
+    }
+
+    public partial class HorizontalOrVerticalLayoutGroup : LayoutGroup
+    {
+        public float spacing;
+        public bool childForceExpandWidth = true, childForceExpandHeight = true, childControlWidth, childControlHeight;
+    }
+
+    public partial class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+    public partial class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+
+    public partial class GridLayoutGroup : LayoutGroup
+    {
+        public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
+        public Vector2 cellSize = new Vector2(100, 100);
+        public Vector2 spacing;
+        public Constraint constraint;
+        public int constraintCount = 2;
+    }
+
+    public partial class ContentSizeFitter : UIBehaviour
+    {
+        public enum FitMode { Unconstrained, MinSize, PreferredSize }
+        public FitMode horizontalFit, verticalFit;
+    }
+
+    public partial class LayoutElement : UIBehaviour
+    {
+        public bool ignoreLayout;
+        public float minWidth = -1, minHeight = -1, preferredWidth = -1, preferredHeight = -1, flexibleWidth = -1, flexibleHeight = -1;
+    }
+
+    public static class LayoutRebuilder
+    {
+        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
+        public static void MarkLayoutForRebuild(RectTransform rect) { }
+    }
+
+    public partial class Mask : UIBehaviour
+    {
+        public bool showMaskGraphic = true;
+    }
+}
+
+namespace UnityEngine
+{
+    [Serializable]
+    public class RectOffset
+    {
+        public int left, right, top, bottom;
+        public RectOffset() { }
+        public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
+        public int horizontal => left + right;
+        public int vertical => top + bottom;
+    }
+}
