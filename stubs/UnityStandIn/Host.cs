@@ -59,6 +59,8 @@ namespace UnityEngine
             entered.Clear();
             PointerOver = null;
             Time.ResetClock();
+            Input.Clear();
+            DG.Tweening.DOTween.KillAll();
             Random.InitState(0);
             Application.SetPersistentDataPath(persistentDataPath ?? Path.Combine(Path.GetTempPath(), "unity-standin-" + Guid.NewGuid().ToString("N")));
             PlayerPrefs.Reload();

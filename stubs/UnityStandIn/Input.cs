@@ -54,6 +54,19 @@ namespace UnityEngine
         }
 
         static partial void BeginFrameExtra();
+        static partial void ClearDevices();
+
+        internal static void Clear()
+        {
+            for (int i = 0; i < 3; i++) buttons[i] = down[i] = up[i] = pendingDown[i] = pendingUp[i] = false;
+            keys.Clear();
+            keysDown.Clear();
+            keysUp.Clear();
+            pendingKeysDown.Clear();
+            pendingKeysUp.Clear();
+            mousePosition = Vector3.zero;
+            ClearDevices();
+        }
     }
 
     public static partial class Physics
