@@ -179,12 +179,12 @@ namespace UnityEngine
         {
             foreach (GameObject go in objects.ToArray())
             {
-                if (go.transform.parent == null && go.activeInHierarchy) Activate(go);
+                if (go.transform.parent == null && go.activeInHierarchy) Activate(go, onlyNew: true);
             }
         }
 
         /// <summary>Awake (once) and OnEnable for the behaviours of an object that became active.</summary>
-        internal static void Activate(GameObject root)
+        internal static void Activate(GameObject root, bool onlyNew = false)
         {
             if (loading > 0) return;
             foreach (Transform t in root.transform.SelfAndDescendants(false).ToList())
@@ -198,7 +198,7 @@ namespace UnityEngine
                         Call(mb, "Awake", null);
                         if (mb.enabled && t.gameObject.activeInHierarchy) Call(mb, "OnEnable", null);
                     }
-                    else if (mb.enabled)
+                    else if (mb.enabled && !onlyNew)
                     {
                         Call(mb, "OnEnable", null);
                     }
