@@ -13,6 +13,10 @@ namespace lib
 		GameObject currentWing;
 
 		public override void Start() {
+			// Match.Start is replaced, so the scene data and check button that Update and OnDestroy use are found here.
+			SD = FindObjectOfType(typeof(SceneData)) as SceneData;
+			activityData = SD.activityData;
+			checkButton = GameObject.Find("CheckButton").GetComponent<UnityEngine.UI.Button>();
 			// The total is the bubble count before any are removed by pairing.
 			activityData.totalScore = ActivityObjects.Count;
 			updateScore ();
@@ -27,6 +31,14 @@ namespace lib
 			}
 			if (!currentPair) {
 				currentPair = Instantiate (prefabPair); 
+			}
+		}
+
+		public override void OnRestart(RestartEvent e) {
+			// The wheel has no singles to reset and reshuffle: restart cancels every pair.
+			if (iTween.Count()==0) {
+				tempList = new System.Collections.Generic.List<GameObject> (listOfPairs);
+				tempList.ForEach(clearPair);
 			}
 		}
 
