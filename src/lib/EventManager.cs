@@ -14,7 +14,7 @@ namespace lib
 
         public delegate void EventDelegate<T>(T e) where T : CustomEvent;
 
-        private Dictionary<Type, List<KeyValuePair<Delegate, Action<CustomEvent>>>> listeners = new Dictionary<Type, List<KeyValuePair<Delegate, Action<CustomEvent>>>>();
+        private Dictionary<System.Type, List<KeyValuePair<Delegate, Action<CustomEvent>>>> listeners = new Dictionary<System.Type, List<KeyValuePair<Delegate, Action<CustomEvent>>>>();
 
         void Awake()
         {
