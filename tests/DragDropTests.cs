@@ -16,7 +16,7 @@ namespace Game.Tests
         static readonly Color32 Blue = new Color32(0, 0, 200, 255);
 
         /// <summary>A scene with the control panel, the activity and its starting panel "Drags"; fill adds its items.</summary>
-        static void Scene(string id, int total, Type activityType, Action<Transform, DragDrop> fill)
+        static void Scene(string id, int total, System.Type activityType, Action<Transform, DragDrop> fill)
         {
             Host.Scenes[id] = () =>
             {
@@ -46,7 +46,7 @@ namespace Game.Tests
             Host.Frame(2);
         }
 
-        static GameObject Item(DragDrop dd, string name, int pairId, string text, Type drag)
+        static GameObject Item(DragDrop dd, string name, int pairId, string text, System.Type drag)
         {
             GameObject go = UI(name, G("Drags").transform, typeof(Image), typeof(CanvasGroup), drag);
             go.GetComponent<Drag>().PairId = pairId;
@@ -64,7 +64,7 @@ namespace Game.Tests
         }
 
         /// <summary>Three slots (the first capitalizes, the third takes only "verb" items) and items A, B, C.</summary>
-        static void Slots(Type activityType) => Scene("Slots", 3, activityType, (canvas, dd) =>
+        static void Slots(System.Type activityType) => Scene("Slots", 3, activityType, (canvas, dd) =>
         {
             Panel<DropPanel>(dd, canvas, "Slot1", 1).capitalize = true;
             Panel<DropPanel>(dd, canvas, "Slot2", 2);
