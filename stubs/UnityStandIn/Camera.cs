@@ -24,6 +24,9 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 p) => new Vector3(p.x, p.y, p.z - transform.position.z);
         public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
         public Ray ScreenPointToRay(Vector3 p) => new Ray(new Vector3(p.x, p.y, transform.position.z), Vector3.forward);
+
+        /// <summary>A ray from the camera through the viewport point, along the camera's facing.</summary>
+        public Ray ViewportPointToRay(Vector3 p) => new Ray(transform.position, transform.rotation * new Vector3(p.x - 0.5f, p.y - 0.5f, 1));
     }
 
     public static partial class Screen
@@ -34,6 +37,18 @@ namespace UnityEngine
         public static bool fullScreen { get; set; }
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
         public static int sleepTimeout { get; set; }
+    }
+
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+        public const int SystemSetting = -2;
+    }
+
+    /// <summary>No immediate-mode GUI is drawn: OnGUI is not called.</summary>
+    public static class GUILayout
+    {
+        public static void Label(string text) { }
     }
 
     public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
