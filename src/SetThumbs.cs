@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
+using lib;
 using UnityEngine.EventSystems;
 using UnityEngine.Video;
 
