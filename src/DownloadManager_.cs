@@ -90,6 +90,7 @@ public class DownloadManager_ : MonoBehaviour
     // Start is called before the first frame update
     private void Start()
     {
+        StartCoroutine(GetWebLink());
         MainSettings.Instance.IsVR = true;
         UpdateScriptablesFromPlayerPrefs();
     }
@@ -264,6 +265,8 @@ public class DownloadManager_ : MonoBehaviour
             downUnit_btn.GetComponent<ChapterDownLoader>().files[i].URL = "https://remote.host/Unit" +
                                                                           MainMenuManager.CurrentUnit
                                                                           + "Chapter_" + i + ".zip";
+            downUnit_btn.GetComponent<ChapterDownLoader>().files[i].unit = MainMenuManager.CurrentUnit;
+            downUnit_btn.GetComponent<ChapterDownLoader>().files[i].chapter = i;
         }
     }
 
@@ -393,6 +396,15 @@ public class DownloadManager_ : MonoBehaviour
             Path.GetFileName("Unit" + unitsForDownload[0] + "Chapter_" + chapterForDownload[0] + ".zip"));
         var URL = webURL + "/Unit" + unitsForDownload[0] + "Chapter_" + chapterForDownload[0] + ".zip";
         chapterForDownload.RemoveAt(0);
+        StartCoroutine(DownloadToExtract(URL));
+    }
+
+    private IEnumerator DownloadToExtract(string URL)
+    {
+        uwr = new UnityWebRequest(URL, UnityWebRequest.kHttpVerbGET);
+        uwr.downloadHandler = new DownloadFileHandler(pathToSave, 4096, FileShare.ReadWrite);
+        yield return uwr.SendWebRequest();
+        canExtract = true;
     }
 
     public void DownAllActions()

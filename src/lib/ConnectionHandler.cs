@@ -13,10 +13,15 @@ namespace lib
             NOTREACHABLE
         }
 
+        /// <summary>
+        /// A page of the download server; the connection is up when it answers.
+        /// </summary>
+        public static string checkURL = "http://127.0.0.1:5123/index.html";
+
         public static bool GetConnectionStatus()
         {
             string htmlText = string.Empty;
-            var url = @"http://google.com"; //some webpage url
+            var url = checkURL;
 
             var httpWebRequest = (HttpWebRequest)HttpWebRequest.Create(url);
 

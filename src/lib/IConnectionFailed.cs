@@ -1,0 +1,7 @@
+namespace lib
+{
+    public interface IConnectionFailed
+    {
+        void OnConnectionFailed(ConnectionFailedEvent e);
+    }
+}

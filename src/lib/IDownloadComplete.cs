@@ -1,0 +1,7 @@
+namespace lib
+{
+    public interface IDownloadComplete
+    {
+        void OnDownloadComplete(DownloadCompleteEvent e);
+    }
+}

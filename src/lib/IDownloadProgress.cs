@@ -1,0 +1,7 @@
+namespace lib
+{
+    public interface IDownloadProgress
+    {
+        void OnDownloadProgress(DownloadProgressEvent e);
+    }
+}

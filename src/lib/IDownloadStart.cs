@@ -1,0 +1,7 @@
+namespace lib
+{
+    public interface IDownloadStart
+    {
+        void OnDownloadStart(DownloadStartEvent e);
+    }
+}
