@@ -17,18 +17,15 @@ namespace UnityEngine.Networking
 
         readonly Dictionary<string, string> requestHeaders = new Dictionary<string, string>();
         readonly Dictionary<string, string> responseHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-        long received;
-        long expected = -1;
+        readonly string url;
+        readonly string method;
 
-        public string url { get; set; }
-        public string method { get; set; }
         public DownloadHandler downloadHandler { get; set; }
         public bool disposeDownloadHandlerOnDispose { get; set; } = true;
         public bool isDone { get; private set; }
-        public long responseCode { get; private set; }
-        public string error { get; private set; }
 
-        public float downloadProgress => isDone ? 1 : expected > 0 ? (float)received / expected : 0;
+        /// <summary>0 before the request is sent, 1 once it is done.</summary>
+        public float downloadProgress => isDone ? 1 : 0;
 
         public UnityWebRequest(string url, string method)
         {
@@ -43,7 +40,7 @@ namespace UnityEngine.Networking
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            var op = new UnityWebRequestAsyncOperation { webRequest = this };
+            var op = new UnityWebRequestAsyncOperation();
             try
             {
                 var message = new HttpRequestMessage(new HttpMethod(method), url);
@@ -53,10 +50,8 @@ namespace UnityEngine.Networking
                 }
                 using (HttpResponseMessage response = client.Send(message, HttpCompletionOption.ResponseHeadersRead))
                 {
-                    responseCode = (long)response.StatusCode;
                     foreach (var h in response.Headers) responseHeaders[h.Key] = string.Join(", ", h.Value);
                     foreach (var h in response.Content.Headers) responseHeaders[h.Key] = string.Join(", ", h.Value);
-                    expected = response.Content.Headers.ContentLength ?? -1;
                     if (downloadHandler != null)
                     {
                         using (Stream body = response.Content.ReadAsStream())
@@ -65,18 +60,16 @@ namespace UnityEngine.Networking
                             int n;
                             while ((n = body.Read(buffer, 0, buffer.Length)) > 0)
                             {
-                                received += n;
                                 downloadHandler.Receive(buffer, n);
                             }
                         }
                         downloadHandler.Complete();
                     }
-                    if (responseCode >= 400) error = "HTTP/1.1 " + responseCode;
                 }
             }
             catch (Exception ex) when (ex is HttpRequestException || ex is IOException || ex is OperationCanceledException)
             {
-                error = ex.Message;
+                // A failed request ends without headers or body, as when the server can't be reached.
             }
             isDone = true;
             op.Complete();
@@ -91,7 +84,6 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        public UnityWebRequest webRequest { get; internal set; }
     }
 
     /// <summary>Takes the body of a response; the script handlers get it through ReceiveData.</summary>
@@ -109,8 +101,6 @@ namespace UnityEngine.Networking
 
     public class DownloadHandlerScript : DownloadHandler
     {
-        public DownloadHandlerScript() { }
-
         /// <summary>The body comes to ReceiveData in chunks of this buffer.</summary>
         public DownloadHandlerScript(byte[] preallocatedBuffer)
         {
