@@ -40,8 +40,14 @@ namespace lib
             }
         }
 
+        public override void Start()
+        {
+            Init();
+            base.Start();
+        }
+
         /// <summary>
-        /// Each call appends every word to allWords and to each letter's letterWord again.
+        /// Adds each word once to allWords and to its letters' letterWord, and unlocks the letters.
         /// </summary>
         void Init()
         {
@@ -50,7 +56,8 @@ namespace lib
             removeOnChanged();
             foreach (var item in listOfWords)
             {
-                allWords.Add(item.word);
+                if (!allWords.Contains(item.word))
+                    allWords.Add(item.word);
 
                 foreach (var word in item.word)
                 {
@@ -67,6 +74,8 @@ namespace lib
             {
                 foreach (var letter in item.word)
                 {
+                    // A crossing cell is in two words: removed first, it gets the listener once.
+                    letter.GetComponent<InputField>().onValueChanged.RemoveListener(OnValueChanged);
                     letter.GetComponent<InputField>().onValueChanged.AddListener(OnValueChanged);
                 }
             }

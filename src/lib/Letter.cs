@@ -8,7 +8,7 @@ namespace lib
     /// <summary>
     /// One crossword cell; it lists every word it belongs to, two where words cross.
     /// </summary>
-    public class Letter : MonoBehaviour, IPointerClickHandler, IDropHandler, IUpdateSelectedHandler, ISelectHandler, IDeselectHandler
+    public class Letter : MonoBehaviour, IPointerClickHandler, IPointerUpHandler, IDropHandler, IUpdateSelectedHandler, ISelectHandler, IDeselectHandler
     {
         [HideInInspector]
         public List<List<GameObject>> letterWord = new List<List<GameObject>>();
@@ -19,11 +19,12 @@ namespace lib
         Color letterColor;
 
         /// <summary>
-        /// Appends the word, so a crossing cell ends up with two entries in letterWord.
+        /// Adds the word once, so a crossing cell ends up with two entries in letterWord.
         /// </summary>
         public void Init(List<GameObject> word)
         {
-            letterWord.Add(word);
+            if (!letterWord.Contains(word))
+                letterWord.Add(word);
             enabled = true;
             gameObject.GetComponent<InputField>().text = " ";
             gameObject.GetComponent<InputField>().enabled = true;

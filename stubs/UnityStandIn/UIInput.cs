@@ -22,7 +22,8 @@ namespace UnityEngine.UI
         public bool readOnly;
         public OnChangeEvent onValueChanged = new OnChangeEvent();
         public SubmitEvent onEndEdit = new SubmitEvent();
-        public int caretPosition { get; set; }
+        /// <summary>Setting the caret collapses the selection there.</summary>
+        public int caretPosition { get => selectionFocusPosition; set => selectionAnchorPosition = selectionFocusPosition = value; }
         public int selectionAnchorPosition { get; set; }
         public int selectionFocusPosition { get; set; }
         public bool isFocused { get; private set; }
@@ -42,15 +43,35 @@ namespace UnityEngine.UI
             if (m_Text == value) return;
             m_Text = value;
             if (textComponent != null) textComponent.text = value;
-            caretPosition = Math.Min(caretPosition, value.Length);
+            selectionAnchorPosition = Math.Min(selectionAnchorPosition, value.Length);
+            selectionFocusPosition = Math.Min(selectionFocusPosition, value.Length);
             if (notify) onValueChanged.Invoke(value);
         }
 
+        bool activateNextUpdate;
+
+        /// <summary>The field takes the focus at the frame's LateUpdate, selecting all its text.</summary>
         public void ActivateInputField()
         {
-            if (!IsInteractable()) return;
-            isFocused = true;
+            if (!IsActive() || !IsInteractable()) return;
+            activateNextUpdate = true;
+        }
+
+        void LateUpdate()
+        {
+            if (!activateNextUpdate) return;
+            activateNextUpdate = false;
+            if (!IsActive() || !IsInteractable()) return;
             EventSystem.current.SetSelectedGameObject(gameObject);
+            isFocused = true;
+            selectionAnchorPosition = 0;
+            selectionFocusPosition = m_Text.Length;
+        }
+
+        /// <summary>The caret to the end of the text; with shift the selection's anchor stays.</summary>
+        public void MoveTextEnd(bool shift)
+        {
+            if (shift) selectionFocusPosition = m_Text.Length; else caretPosition = m_Text.Length;
         }
 
         public void DeactivateInputField()
