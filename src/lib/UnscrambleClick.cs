@@ -329,8 +329,9 @@ namespace lib
 			{
 				newString += word.GetChild(0).GetComponent<Text>().text;
 			}
-			//Compare strings
-			if(sentence.transform.GetChild(1).GetComponent<SentenceClick>().stringText == newString
+			//Compare strings; the first word may have been lowercased
+			if((sentence.transform.GetChild(1).GetComponent<SentenceClick>().stringText == newString ||
+			    sentence.transform.GetChild(1).GetComponent<SentenceClick>().stringText == newString.UppercaseFirst())
 			   && sentence.transform.GetChild(1).childCount > 1)
 			{
 				swapWords(sentence);

@@ -9,8 +9,9 @@ namespace lib
 		//Adds target gameObject as child to parent
 		private void writeWord(WriteWordEvent e)
 		{
-			// Every enabled WritePanel receives this event, not only the one in the clicked word's
-			// sentence.
+			// Every enabled WritePanel receives this event; only the clicked word's own sentence
+			// takes it.
+			if (e.target.GetComponent<WordClick>().sentenceParent.transform.parent != transform.parent) return;
 			e.target.transform.SetParent(transform);
 			setWords(e.target);
 			LayoutRebuilder.ForceRebuildLayoutImmediate(gameObject.GetComponent<RectTransform>());
