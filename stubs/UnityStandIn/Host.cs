@@ -87,6 +87,7 @@ namespace UnityEngine
         {
             var go = new GameObject(name);
             go.isPrefabAsset = true;
+            go.sceneOf = default;
             foreach (Type t in types) go.AddComponent(t);
             return go;
         }

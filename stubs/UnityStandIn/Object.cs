@@ -96,7 +96,10 @@ namespace UnityEngine
                     if (type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)) found.Add(c);
                 }
             }
-            return found.ToArray();
+            if (!typeof(Object).IsAssignableFrom(type)) return found.ToArray();
+            var result = (Object[])Array.CreateInstance(type, found.Count); // typed as asked, so `as T[]` works
+            found.CopyTo(result);
+            return result;
         }
     }
 

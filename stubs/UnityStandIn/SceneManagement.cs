@@ -96,6 +96,11 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation UnloadSceneAsync(int index) => UnloadSceneAsync(GetSceneByBuildIndex(index));
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {
+            if (loaded.Count(s => !pendingUnloads.Any(p => p.scene == s)) <= 1)
+            {
+                Debug.LogWarning("Unloading the last loaded scene " + scene.name + " is not supported");
+                return null;
+            }
             var op = new AsyncOperation();
             pendingUnloads.Add((scene, op));
             return op;

@@ -1,0 +1,117 @@
+using System.IO;
+using System.Linq;
+using lib;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class AssetBundleTests : EngineTest
+    {
+        /// <summary>The persistent managers of the app's first scene: events, settings and the bundle loader.</summary>
+        internal static AssetBundleLoader CreateManagers()
+        {
+            GameObject managers = null;
+            Host.Build(() =>
+            {
+                managers = new GameObject("Managers", typeof(EventManager), typeof(MainSettings), typeof(AssetBundleLoader));
+                Object.DontDestroyOnLoad(managers);
+            });
+            GameObject fader = Host.Prefab("FaderCanvas", typeof(Canvas), typeof(CanvasGroup), typeof(FaderCanvas));
+            fader.GetComponent<FaderCanvas>().canvasGroup = fader.GetComponent<CanvasGroup>();
+            var loader = managers.GetComponent<AssetBundleLoader>();
+            loader.faderCanvas = fader;
+            return loader;
+        }
+
+        readonly AssetBundleLoader loader;
+
+        public AssetBundleTests()
+        {
+            loader = CreateManagers();
+            // Lesson bundles live under the loader's path; the lesson menu holds a SceneLoader with no bundle of its own.
+            loader.pathToLoadFrom = Application.persistentDataPath + "/";
+            loader.LessonBundlePath = "Lesson6/lesson6";
+            Directory.CreateDirectory(loader.pathToLoadFrom + loader.LessonBundlePath);
+            Host.Scenes["LessonMenu"] = () =>
+            {
+                var go = new GameObject("Go", typeof(RectTransform), typeof(SceneLoader));
+                go.GetComponent<SceneLoader>().sceneName = "WordSearch";
+            };
+            Host.Scenes["WordSearch"] = () =>
+            {
+                new GameObject("Click", typeof(AudioSource)).GetComponent<AudioSource>().clip = AudioClip.Create("fx_click", 800, 1, 8000, false);
+                new GameObject("Music", typeof(AudioSource)).GetComponent<AudioSource>().clip = AudioClip.Create("theme", 800, 1, 8000, false);
+            };
+        }
+
+        static string Loaded() => string.Join(" ", Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name));
+
+        [Fact]
+        public void SceneLoaderClickFadesToItsSceneFromTheLessonBundleAndSetsVolumes()
+        {
+            MainSettings.Instance.SFXVolume = 0.3f;
+            MainSettings.Instance.musicVolume = 0.6f;
+            int sounds = 0;
+            EventManager.Instance.AddListener<SoundClipEvent>(e => sounds++);
+            loader.loadScene("LessonMenu", loader.LessonBundlePath);
+            Host.Advance(2);
+            Assert.Equal("Main LessonMenu", Loaded());
+
+            Host.Click(GameObject.Find("Go"));
+            Assert.Equal(1, sounds);
+            Host.Frame(5);
+            Assert.True(Object.FindObjectOfType<FaderCanvas>().canvasGroup.alpha > 0);
+            Host.Advance(2);
+
+            Assert.Equal("Main WordSearch", Loaded());
+            Assert.Equal("WordSearch", SceneManager.GetActiveScene().name);
+            Assert.Null(GameObject.Find("Go"));
+            Assert.Equal(0.3f, GameObject.Find("Click").GetComponent<AudioSource>().volume);
+            Assert.Equal(0.6f, GameObject.Find("Music").GetComponent<AudioSource>().volume);
+            Assert.Equal("lesson6", loader.loadedBundles.Single().name);
+            Assert.Null(Object.FindObjectOfType<FaderCanvas>());
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
+        public void MenuVRLoadsTheLoadingSceneFirstAndTheNextLoadUnloadsBoth()
+        {
+            loader.loadScene("MenuVR", "Assets/bookmenu");
+            Host.Advance(2);
+            Assert.Equal("Main Loading MenuVR", Loaded());
+            Assert.Equal("MenuVR", SceneManager.GetActiveScene().name);
+
+            loader.loadScene("WordSearch", loader.LessonBundlePath);
+            Host.Advance(2);
+            Assert.Equal("Main WordSearch", Loaded());
+        }
+
+        [Fact]
+        public void LoadAssetAsyncLeavesTheShippedContainerWithItsClipsUntilTheNextSceneLoad()
+        {
+            loader.pathToLoadFrom = "";
+            loader.LessonBundlePath = "Assets/assets";
+            GameObject asset = null;
+            loader.StartCoroutine(Wait());
+            System.Collections.IEnumerator Wait()
+            {
+                yield return loader.loadAssetAsync("AudioClipsContainer", "Assets/assets");
+                asset = loader.loadedAsset;
+            }
+            Host.Advance(2);
+
+            Assert.Equal("AudioClipsContainer", asset.name);
+            AudioClip clip = asset.transform.Find("L1W1").GetComponent<AudioSource>().clip;
+            Assert.Equal(0.1f, clip.length, 3);
+            Assert.Equal(3, asset.transform.childCount);
+            Assert.Null(GameObject.Find("L1W1"));
+
+            loader.loadScene("WordSearch", "Assets/assets");
+            Host.Advance(2);
+            Assert.True(asset == null && clip == null);
+            Assert.Empty(Host.Errors);
+        }
+    }
+}
