@@ -139,7 +139,7 @@ public class ExManager : MonoBehaviour
         SettingsManager.MyVars.MyMainCamera.GetComponent<PostProcessVolume>().enabled = false;
         ExMode = true;
         skyContainer.SetActive(false);
-        PlayerManagerInGame.MyVars.Player_.GetComponentInChildren<Renderer>().materials[0].color = Color.white;
+        PlayerManagerInGame.MyVars.Player_.GetComponentInChildren<Renderer>(true).materials[0].color = Color.white;
     }
     IEnumerator UpdateProgressBar()
     {
