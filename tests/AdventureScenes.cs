@@ -11,14 +11,14 @@ namespace Game.Tests
     /// <summary>The adventure's objects as its scenes hold them, wired as the scenes wire them.</summary>
     internal static class Adventure
     {
-        internal static GameObject Go(string name, Transform parent, params Type[] types)
+        internal static GameObject Go(string name, Transform parent, params System.Type[] types)
         {
             var go = new GameObject(name, types);
             go.transform.SetParent(parent, false);
             return go;
         }
 
-        internal static GameObject Off(string name, Transform parent, params Type[] types)
+        internal static GameObject Off(string name, Transform parent, params System.Type[] types)
         {
             GameObject go = Go(name, parent, types);
             go.SetActive(false);
@@ -133,7 +133,7 @@ namespace Game.Tests
         }
 
         /// <summary>A 3D object with a box collider on the named layer.</summary>
-        internal static GameObject Box(string name, Transform parent, Vector3 position, Vector3 size, string layer, params Type[] types)
+        internal static GameObject Box(string name, Transform parent, Vector3 position, Vector3 size, string layer, params System.Type[] types)
         {
             GameObject go = Go(name, parent, types);
             go.transform.position = position;
