@@ -19,6 +19,11 @@ public class DynamicAudioAmbient : MonoBehaviour
     public string mySoundategory;
     public VideoManager MyRefToVideoManager;
 
+    void Awake()
+    {
+        MyVars = this;
+    }
+
     void Start()
     {
 

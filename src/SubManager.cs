@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using DigitalRuby.LowPolyWater;
 using UnityEngine.XR;
+using TextEffects;
 
 
 public class SubManager : MonoBehaviour
