@@ -1,25 +1,22 @@
-// Stand-in for the LowPolyWater and DigitalRuby (LowPolyWater, WeatherMaker) plug-ins' namespaces, which the scripts
-// only import (not their code): one placeholder type each so that the usings compile.
-namespace DigitalRuby.LowPolyWater
+// Stand-in for the LowPolyWater and DigitalRuby (low-poly water, weather) asset packages, which the scripts only
+// import (not their code): one placeholder type a namespace so that the imports compile.
+namespace LowPolyWater
 {
-    /// <summary>Placeholder: the scripts only import DigitalRuby.LowPolyWater.</summary>
-    public class LowPolyWaterScript : UnityEngine.MonoBehaviour
+    public class LowPolyWater : UnityEngine.MonoBehaviour
     {
     }
 }
 
-namespace LowPolyWater
+namespace DigitalRuby.LowPolyWater
 {
-    /// <summary>Placeholder: the scripts only import LowPolyWater.</summary>
-    public class LowPolyWaterPlaceholder
+    public class LowPolyWaterScript : UnityEngine.MonoBehaviour
     {
     }
 }
 
 namespace DigitalRuby.WeatherMaker
 {
-    /// <summary>Placeholder: the scripts only import DigitalRuby.WeatherMaker.</summary>
-    public class WeatherMakerPlaceholder
+    public class WeatherMakerScript : UnityEngine.MonoBehaviour
     {
     }
 }
