@@ -73,5 +73,37 @@ namespace Game.Tests
             Assert.False(tooltip.activeSelf);
             Assert.Equal(0f, tooltip.GetComponent<CanvasGroup>().alpha);
         }
+
+        [Fact]
+        public void DemoCubeTurnsGreenWhenGazedAtAndMovesWhenClicked()
+        {
+            ResonanceAudioDemoCubeController cube = null;
+            Host.Build(() =>
+            {
+                var manager = new GameObject("Demo").AddComponent<ResonanceAudioDemoManager>();
+                manager.mainCamera = new GameObject("Camera").AddComponent<Camera>();
+                cube = new GameObject("Cube", typeof(MeshRenderer), typeof(BoxCollider)).AddComponent<ResonanceAudioDemoCubeController>();
+                cube.transform.localPosition = new Vector3(0, 0, 3);
+                manager.cube = cube;
+            });
+            Host.Frame();
+            Material material = cube.GetComponent<Renderer>().material;
+            Assert.Equal(Color.green, material.color);
+
+            Input.SetMouseButton(0, true);
+            Host.Frame();
+            Input.SetMouseButton(0, false);
+            Vector3 moved = cube.transform.localPosition;
+            Assert.NotEqual(new Vector3(0, 0, 3), moved);
+            Assert.InRange(moved.magnitude, 1.5f, 3.5f * 1.5f);
+
+            // Away from the gaze the cube is red and a click leaves it where it is.
+            Host.Frame();
+            Assert.Equal(Color.red, material.color);
+            Input.SetMouseButton(0, true);
+            Host.Frame();
+            Assert.Equal(moved, cube.transform.localPosition);
+            Assert.Empty(Host.Errors);
+        }
     }
 }
