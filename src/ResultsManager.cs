@@ -94,12 +94,12 @@ public class ResultsManager : MonoBehaviour
     {
         yield return new WaitForEndOfFrame();
 
-        UpdateScore();
-
         // Check stays disabled unless some question below still has no answer.
         checkAllBtn.interactable = false;
 
         mainManager.CanvasResults.SetActive(true);
+
+        UpdateScore();
 
         // This hidden clone only measures word widths, and it is destroyed at the end.
         Text countWidthText = Instantiate(finalPanelText, finalPanelQuestionContainer.transform.parent);

@@ -9,7 +9,7 @@ namespace Game.Tests
     public class ActivityFrameworkTests : EngineTest
     {
         /// <summary>An activity whose check sets the score it is told to.</summary>
-        class FixedScoreActivity : MainManager
+        class FixedScoreActivity : lib.MainManager
         {
             public int scoreOnCheck;
             public override void OnCheck(CheckEvent e) { activityData.score = scoreOnCheck; }
