@@ -105,7 +105,7 @@ namespace Game.Tests
             Assert.Equal("AudioClipsContainer", asset.name);
             AudioClip clip = asset.transform.Find("L1W1").GetComponent<AudioSource>().clip;
             Assert.Equal(0.1f, clip.length, 3);
-            Assert.Equal(3, asset.transform.childCount);
+            Assert.Equal(Directory.GetFiles(Application.dataPath + "/Assets/assets/AudioClipsContainer").Length, asset.transform.childCount);
             Assert.Null(GameObject.Find("L1W1"));
 
             loader.loadScene("WordSearch", "Assets/assets");
