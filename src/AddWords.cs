@@ -530,7 +530,7 @@ public class AddWords : MonoBehaviour {
         } else {
             if (playAllClicked && CurrentActiveList == Words && GeneralWords.Count != 0) {
                 ShowGeneralWords();
-            } else if (playAllClicked && CurrentActiveList == GeneralWords && Phrases.Count != 0) {
+            } else if (playAllClicked && CurrentActiveList != Phrases && Phrases.Count != 0) {
                 ShowPhrases();
             } else {
                 playAllClicked = false;
