@@ -6,7 +6,7 @@ using UnityEngine;
 /// A draggable card that rests on a free Slot and is graded against it by id.
 /// </summary>
 [RequireComponent(typeof(Collider))]
-[RequireComponent(typeof(DragRotator))]
+[RequireComponent(typeof(DragRotatorReverse))]
 public class CardController : MonoBehaviour
 {
     #region [Settings]
@@ -47,7 +47,7 @@ public class CardController : MonoBehaviour
         if (locked) return;
 
         StopAllCoroutines();
-        GetComponent<DragRotator>().enabled = true;
+        GetComponent<DragRotatorReverse>().enabled = true;
 
         Cursor.visible = true;
         RaycastHit hit;
@@ -59,7 +59,7 @@ public class CardController : MonoBehaviour
             transform.position = Vector3.MoveTowards(transform.position, targetPos, floatSmoothness * Time.deltaTime);
             if (transform.rotation == targetRot)
             {
-                GetComponent<DragRotator>().enabled = true;
+                GetComponent<DragRotatorReverse>().enabled = true;
             }
         }
 
@@ -69,7 +69,7 @@ public class CardController : MonoBehaviour
     {
         if (locked) return;
 
-        GetComponent<DragRotator>().enabled = false;
+        GetComponent<DragRotatorReverse>().enabled = false;
 
         Cursor.visible = true;
         RaycastHit hit;
