@@ -16,7 +16,7 @@ namespace Game.Tests
         {
             loader = CreateManagers();
             Host.Scenes["Menu"] = Menu;
-            Host.Scenes["1"] = Level;
+            Host.Scenes["1"] = Host.Scenes["6"] = Level;
             Host.Scenes["End"] = () => new GameObject("TheEnd");
             Platformer.ResetOnDeath.CurPosDead = 0;
             SettingsManager.QualityInt = 2;
@@ -239,6 +239,33 @@ namespace Game.Tests
             Assert.Equal(2, MenuManager.MyVars.MyLevel);
             Assert.True(GameObject.Find("Nav2").GetComponent<Button>().interactable);
             Assert.False(GameObject.Find("Nav3").GetComponent<Button>().interactable);
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
+        public void TheLastLevelCompletedLoadsTheEndAndTheMapStartsOverAtLevelOne()
+        {
+            // A later visit to the map opens at the saved level, the seventh.
+            SaveMyData.MyVars.MenuLoadedOnce = true;
+            SaveMyData.MyVars.MyLeveLSave = 6;
+            loader.loadScene("Menu", "Game/techapps");
+            Host.Advance(3);
+            Assert.True(GameObject.Find("Nav6").GetComponent<Button>().interactable);
+            Click("MenuManager/Main");
+            Host.Advance(4);
+            Assert.Equal("Level 7", GameObject.Find("HUD").GetComponent<Text>().text);
+
+            // Daniel is the character when none is picked.
+            Click("Level/SelectionUI/Play");
+            Host.Advance(0.2f);
+            Assert.Same(GameObject.Find("Level/Players/Daniel"), PlayerManagerInGame.MyVars.Player_);
+            PlayExercise(0, 4);
+            PlayExercise(1, 2);
+            Click("Level/EndCanvas/Home");
+            Host.Advance(4);
+            Assert.Equal("Main End", Loaded());
+            Assert.True(SaveMyData.MyVars.LevelsCompleted[6]);
+            Assert.Equal(0, SaveMyData.MyVars.MyLeveLSave);
             Assert.Empty(Host.Errors);
         }
     }
