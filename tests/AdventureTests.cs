@@ -27,8 +27,7 @@ namespace Game.Tests
         {
             var m = Add<MenuManager>("MenuManager");
             Transform t = m.transform;
-            m.MyMapSound = Add<AudioSource>("MapSound", t);
-            m.MyBtnSoundAudio = Add<AudioSource>("BtnSound", t);
+            m.MyMapSound = m.MyBtnSoundAudio = Add<AudioSource>("Sound", t);
             m.MyZeppelin = Go("Zeppelin", t);
             m.MyZeppelin.transform.position = new Vector3(100, 0, 0);
             m.MyMap3D = Go("Map3D", t);
@@ -67,20 +66,18 @@ namespace Game.Tests
             GameObject cam = MainCamera(root);
             Sounds(root);
             Settings(root, cam);
-            Go("Keys", root, typeof(KeyboardManager));
-            Go("Info", root, typeof(InfoManager));
-            Go("Zone exit", root, typeof(ExZoneTriggerOut));
+            Go("Services", root, typeof(KeyboardManager), typeof(InfoManager), typeof(ExZoneTriggerOut));
             var ammo = Add<PlayerCollectablesInventory>("Ammo", root);
             ammo.MyAmmoUI = ammo.gameObject.AddComponent<Text>();
 
             var lm = Add<LevelManager>("LevelManager", root);
             lm.HuDLevel = Text("HUD", root);
             lm.MenuButton = Go("MenuButton", root);
-            lm.LoadingImg = Off("LoadingImg", root);
-            lm.loadingSlider = Off("LoadingSlider", root);
-            lm.LoadingText = Off("LoadingText", root);
+            lm.LoadingImg = lm.loadingSlider = lm.LoadingText = Off("Loading", root);
             lm.MyLvls = Go("Lvls", root);
             lm.MyPlayersContainer = Off("Players", root);
+            Button("Pause", root, lm.MyPausedGame);
+            Button("Continue", root, lm.MyContinueGame);
 
             var players = new GameObject[2];
             for (int i = 0; i < 2; i++)
@@ -101,8 +98,7 @@ namespace Game.Tests
 
             var sel = Add<PlayerSelectionManager>("Selection", root);
             sel.GamePlayers = players;
-            sel.PlayerSelectionAll = Off("SelectionAll", root);
-            sel.PlayerSelectionUI = Off("SelectionUI", root);
+            sel.PlayerSelectionAll = sel.PlayerSelectionUI = Off("SelectionUI", root);
             sel.MyCamera_Daniel = Off("CamDaniel", root);
             sel.MyCamera_Vicky = Off("CamVicky", root);
             sel.VcamPlayer = Go("Vcam", root, typeof(Cinemachine.CinemachineVirtualCamera));
@@ -120,21 +116,18 @@ namespace Game.Tests
             ex.DoorTimelines = new[] { Off("Door", root) };
             ex.CanvasGamePlay = Off("GamePlay", root);
             ex.ExGeneralUI = Off("ExUI", root);
-            ex.MyEndLevel = Off("EndLevel", root);
-            ex.MyCanvasEndLevel = Off("EndCanvas", root);
+            ex.MyEndLevel = ex.MyCanvasEndLevel = Off("EndCanvas", root);
             Button("Home", ex.MyCanvasEndLevel.transform, lm.MyHomeGame);
-            ex.MyMessageWords = Go("Words", root);
-            ex.MyMessageAmmo = Go("AmmoMsg", root);
-            ex.skyContainer = Go("Sky", root);
+            ex.MyMessageWords = ex.MyMessageAmmo = ex.skyContainer = Go("Sky", root);
             ex.missionNames = new[] { "Cards", "Locks" };
             ex.checkpointContainer = Go("Checkpoints", ex.CanvasGamePlay.transform, typeof(RectTransform), typeof(GridLayoutGroup));
             ((RectTransform)ex.checkpointContainer.transform).sizeDelta = new Vector2(1000, 100);
             ex.progressBar = Go("Progress", ex.CanvasGamePlay.transform, typeof(RectTransform), typeof(Image)).GetComponent<Image>();
-            GameObject cp = Host.Prefab("CheckPoint", typeof(RectTransform), typeof(Image), typeof(Button), typeof(CheckPointBtn));
+            var cp = Host.Prefab("CheckPoint", typeof(RectTransform), typeof(Image), typeof(Button), typeof(CheckPointBtn)).GetComponent<CheckPointBtn>();
             cp.GetComponent<Button>().interactable = false;
-            cp.GetComponent<CheckPointBtn>().misionName = Text("Mission", cp.transform);
-            cp.GetComponent<CheckPointBtn>().score = Text("Score", cp.transform);
-            ex.checkpointBtnPrefab = cp;
+            cp.misionName = Text("Mission", cp.transform);
+            cp.score = Text("Score", cp.transform);
+            ex.checkpointBtnPrefab = cp.gameObject;
 
             GameObject area = Off("Exercises", root);
             var exercises = new[] { Off("Ex0", area.transform), Off("Ex1", area.transform) };
@@ -218,6 +211,10 @@ namespace Game.Tests
             Assert.Null(GameObject.Find("Level/Players/Daniel"));
             Assert.True(GameObject.Find("GamePlay").activeSelf);
             Assert.Equal(new[] { "Cards", "Locks" }, Object.FindObjectsOfType<CheckPointBtn>().Select(c => c.misionName.text));
+            Click("Level/Pause");
+            Assert.False(PlayerManagerInGame.MyVars.Player_.GetComponent<PlayerController>().enabled);
+            Click("Level/Continue");
+            Assert.True(PlayerManagerInGame.MyVars.Player_.GetComponent<PlayerController>().enabled);
 
             PlayExercise(0, 3);
             Assert.Equal("3/4", Object.FindObjectsOfType<CheckPointBtn>()[0].score.text);
