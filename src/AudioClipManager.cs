@@ -12,6 +12,7 @@ public class AudioClipManager : MonoBehaviour
     public AudioSource SoundsAudioSource;
     public float FadeTime = 1f;
 
+    public AudioClip UIclick;
     public AudioClip UIclick_;
     public AudioClip UIclick_X;
     public AudioClip[] PlayerSelectionSound;

@@ -1,11 +1,12 @@
-// Stand-in for Unity's Camera (not Unity's code): screen and world are the same plane, one unit a pixel.
+// Stand-in for Unity's Camera (not Unity's code): orthographic by default, screen and world the same plane, one unit a
+// pixel; a perspective one (orthographic false) sees through its field of view (CameraPerspective.cs).
 namespace UnityEngine
 {
     public partial class Camera : Behaviour
     {
         public float fieldOfView = 60;
         public float orthographicSize = 5;
-        public bool orthographic;
+        public bool orthographic = true;
         public float nearClipPlane = 0.3f, farClipPlane = 1000;
         public Color backgroundColor;
         public int cullingMask = -1;
@@ -21,9 +22,9 @@ namespace UnityEngine
         }
 
         public Vector3 ScreenToWorldPoint(Vector3 p) => new Vector3(p.x, p.y, transform.position.z + p.z);
-        public Vector3 WorldToScreenPoint(Vector3 p) => new Vector3(p.x, p.y, p.z - transform.position.z);
+        public Vector3 WorldToScreenPoint(Vector3 p) => !orthographic ? PerspectiveScreenPoint(p) : new Vector3(p.x, p.y, p.z - transform.position.z);
         public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
-        public Ray ScreenPointToRay(Vector3 p) => new Ray(new Vector3(p.x, p.y, transform.position.z), Vector3.forward);
+        public Ray ScreenPointToRay(Vector3 p) => !orthographic ? PerspectiveRay(p) : new Ray(new Vector3(p.x, p.y, transform.position.z), Vector3.forward);
 
         /// <summary>A ray from the camera through the viewport point, along the camera's facing.</summary>
         public Ray ViewportPointToRay(Vector3 p) => new Ray(transform.position, transform.rotation * new Vector3(p.x - 0.5f, p.y - 0.5f, 1));
