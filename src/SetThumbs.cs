@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
-using lib;
 using UnityEngine.EventSystems;
 using UnityEngine.Video;
 

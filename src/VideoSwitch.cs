@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using lib;
 
 /// <summary>
 /// Switches between the normal and stereoscopic video, keeping the playback time.
