@@ -47,7 +47,7 @@ namespace ContentServer
             {
                 ApplicationName = typeof(Server).Assembly.GetName().Name,
                 EnvironmentName = Environments.Production,
-                ContentRootPath = fullRoot,
+                ContentRootPath = AppContext.BaseDirectory,
                 Args = Array.Empty<string>()
             });
             builder.Logging.ClearProviders();

@@ -26,7 +26,7 @@ namespace UnityEngine
             int byteRate = 0;
             while (r.BaseStream.Position + 8 <= r.BaseStream.Length)
             {
-                string id = new string(r.ReadChars(4));
+                string id = System.Text.Encoding.ASCII.GetString(r.ReadBytes(4));
                 int size = r.ReadInt32();
                 if (id == "fmt ")
                 {
@@ -34,7 +34,7 @@ namespace UnityEngine
                     clip.channels = r.ReadInt16();
                     clip.frequency = r.ReadInt32();
                     byteRate = r.ReadInt32();
-                    r.ReadBytes(size - 12);
+                    r.ReadBytes(size - 12 + (size & 1));
                 }
                 else if (id == "data")
                 {
@@ -43,7 +43,7 @@ namespace UnityEngine
                 }
                 else
                 {
-                    r.ReadBytes(size);
+                    r.ReadBytes(size + (size & 1));
                 }
             }
             return clip;
@@ -57,7 +57,6 @@ namespace UnityEngine
         public float pitch = 1;
         public bool loop;
         public bool mute;
-        public bool playOnAwake = true;
         public float spatialBlend;
         public Audio.AudioMixerGroup outputAudioMixerGroup;
 
@@ -104,11 +103,6 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip c) => lastOneShot = c;
         public void PlayOneShot(AudioClip c, float volumeScale) => lastOneShot = c;
         public static void PlayClipAtPoint(AudioClip c, Vector3 position) { }
-
-        void Awake()
-        {
-            if (playOnAwake && clip != null) Play();
-        }
     }
 
     public partial class AudioListener : Behaviour

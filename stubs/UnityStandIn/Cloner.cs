@@ -11,12 +11,12 @@ namespace UnityEngine
 {
     internal static class Cloner
     {
-        public static Object Clone(Object original, Transform parent, bool worldPositionStays)
+        public static Object Clone(Object original, Transform parent, bool worldPositionStays, (Vector3 position, Quaternion rotation)? pose = null)
         {
-            if (original is GameObject go) return CloneTree(go, parent, worldPositionStays);
+            if (original is GameObject go) return CloneTree(go, parent, worldPositionStays, pose);
             if (original is Component c)
             {
-                GameObject copy = CloneTree(c.gameObject, parent, worldPositionStays);
+                GameObject copy = CloneTree(c.gameObject, parent, worldPositionStays, pose);
                 int index = c.gameObject.components.IndexOf(c);
                 return copy.components[index];
             }
@@ -30,7 +30,7 @@ namespace UnityEngine
             return original.CloneAsset();
         }
 
-        static GameObject CloneTree(GameObject original, Transform parent, bool worldPositionStays)
+        static GameObject CloneTree(GameObject original, Transform parent, bool worldPositionStays, (Vector3 position, Quaternion rotation)? pose)
         {
             var map = new Dictionary<Object, Object>();
             GameObject root;
@@ -44,6 +44,7 @@ namespace UnityEngine
                     if (pair.Key is Component from) CopyFields(from, (Component)pair.Value, map, typeof(Component));
                 }
                 if (parent != null) root.transform.SetParent(parent, worldPositionStays);
+                if (pose != null) root.transform.SetPositionAndRotation(pose.Value.position, pose.Value.rotation);
             }
             finally
             {
@@ -80,9 +81,8 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (!IsSerialized(f)) continue;
-                    object value = f.GetValue(from);
-                    if (!Serializable(f.FieldType, value)) continue;
-                    f.SetValue(to, CloneValue(value, map));
+                    if (!Serializable(f.FieldType)) continue;
+                    f.SetValue(to, CloneValue(f.GetValue(from), map));
                 }
             }
         }
@@ -93,14 +93,13 @@ namespace UnityEngine
             return f.IsPublic || f.IsDefined(typeof(SerializeField));
         }
 
-        static bool Serializable(Type type, object value)
+        static bool Serializable(Type type)
         {
-            if (value == null) return true;
             if (type.IsPrimitive || type.IsEnum || type == typeof(string) || type.IsValueType) return true;
             if (typeof(Object).IsAssignableFrom(type) || typeof(Events.UnityEventBase).IsAssignableFrom(type)) return true;
-            if (type.IsArray) return Serializable(type.GetElementType(), null);
-            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(type.GetGenericArguments()[0], null);
-            return type.IsDefined(typeof(SerializableAttribute), false) && !type.IsAbstract && !typeof(Delegate).IsAssignableFrom(type) && !(value is IDictionary);
+            if (type.IsArray) return Serializable(type.GetElementType());
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(type.GetGenericArguments()[0]);
+            return type.IsDefined(typeof(SerializableAttribute), false) && !type.IsAbstract && !typeof(Delegate).IsAssignableFrom(type) && !typeof(IDictionary).IsAssignableFrom(type);
         }
 
         static object CloneValue(object value, Dictionary<Object, Object> map)

@@ -71,7 +71,6 @@ namespace DG.Tweening
             }
             var t = new Tweener { target = target, duration = duration, begin = begin, apply = apply };
             tweens.Add(t);
-            if (duration <= 0) t.Step(0);
             return t;
         }
 

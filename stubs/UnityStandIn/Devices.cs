@@ -42,8 +42,10 @@ namespace UnityEngine
             pendingTouches.Clear();
             gyro.attitude = Quaternion.identity;
             gyro.rotationRate = Vector3.zero;
+            gyro.enabled = false;
             SystemInfo.supportsGyroscope = false;
             XR.XRSettings.enabled = false;
+            XR.XRSettings.Clear();
         }
 
         static partial void BeginFrameExtra()
@@ -72,8 +74,10 @@ namespace UnityEngine.XR
         public static string loadedDeviceName { get; private set; } = "";
         public static string[] supportedDevices => new[] { "", "cardboard", "None" };
 
-        /// <summary>Takes effect at the next frame, as in Unity.</summary>
+        /// <summary>Takes effect at once (Unity waits for the next frame).</summary>
         public static void LoadDeviceByName(string deviceName) => loadedDeviceName = deviceName;
+
+        internal static void Clear() => loadedDeviceName = "";
     }
 }
 

@@ -19,6 +19,7 @@ namespace UnityEngine
         static readonly List<Object> destroyQueue = new List<Object>();
         static readonly List<Scheduled> scheduled = new List<Scheduled>();
         static int loading;
+        static string ownTempFolder;
 
         /// <summary>Exceptions thrown by the scripts' callbacks; Unity logs them and goes on, and so does this.</summary>
         public static readonly List<Exception> Errors = new List<Exception>();
@@ -62,7 +63,9 @@ namespace UnityEngine
             Input.Clear();
             DG.Tweening.DOTween.KillAll();
             Random.InitState(0);
-            Application.SetPersistentDataPath(persistentDataPath ?? Path.Combine(Path.GetTempPath(), "unity-standin-" + Guid.NewGuid().ToString("N")));
+            if (ownTempFolder != null && Directory.Exists(ownTempFolder)) Directory.Delete(ownTempFolder, true);
+            ownTempFolder = persistentDataPath == null ? Path.Combine(Path.GetTempPath(), "unity-standin-" + Guid.NewGuid().ToString("N")) : null;
+            Application.SetPersistentDataPath(persistentDataPath ?? ownTempFolder);
             PlayerPrefs.Reload();
             Resetting?.Invoke();
         }
@@ -215,7 +218,7 @@ namespace UnityEngine
                 foreach (Component c in go.components.ToArray())
                 {
                     if (!(c is MonoBehaviour mb)) continue;
-                    coroutines.RemoveAll(co => co.owner == mb);
+                    EndCoroutines(co => co.owner == mb);
                     if (mb.awoken && mb.enabled) Call(mb, "OnDisable", null);
                 }
             }
@@ -243,7 +246,7 @@ namespace UnityEngine
         {
             if (!(c is MonoBehaviour mb) || !mb.awoken) return;
             if (mb.isActiveAndEnabled) Call(mb, "OnDisable", null);
-            coroutines.RemoveAll(co => co.owner == mb);
+            EndCoroutines(co => co.owner == mb);
             CancelScheduled(mb, null);
             Call(mb, "OnDestroy", null);
         }
@@ -319,9 +322,12 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
+        internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which) => EndCoroutines(c => c.owner == owner && which(c));
+
+        /// <summary>Ends coroutines: they are done, so a coroutine waiting on one goes on.</summary>
+        static void EndCoroutines(Func<Coroutine, bool> which)
         {
-            foreach (Coroutine co in coroutines.Where(c => c.owner == owner && which(c)).ToList())
+            foreach (Coroutine co in coroutines.Where(which).ToList())
             {
                 co.done = true;
                 coroutines.Remove(co);
@@ -335,7 +341,7 @@ namespace UnityEngine
                 if (co.done || !phase(co) || !Ready(co)) continue;
                 if (co.owner == null || !co.owner.gameObject.activeInHierarchy)
                 {
-                    coroutines.Remove(co);
+                    EndCoroutines(c => c == co);
                     continue;
                 }
                 Step(co);

@@ -21,7 +21,7 @@ namespace UnityEngine
             Rect r = graphic.rectTransform != null ? graphic.rectTransform.rect : new Rect(0, 0, 0, 0);
             if (graphic is Text text)
             {
-                float w = text.fontSize * 0.5f, h = text.fontSize;
+                float w = Text.CharWidth(text.fontSize), h = text.fontSize;
                 int line = 0, column = 0;
                 foreach (char c in text.text)
                 {

@@ -34,6 +34,11 @@ namespace Platformer
     public partial class ResetOnDeath : MonoBehaviour
     {
         public static int CurPosDead;
+
+        static ResetOnDeath()
+        {
+            Host.Resetting += () => CurPosDead = 0;
+        }
     }
 
     public partial class HealthBar : MonoBehaviour

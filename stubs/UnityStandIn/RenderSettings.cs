@@ -14,7 +14,7 @@ namespace UnityEngine
 
         static RenderSettings()
         {
-            Host.Resetting += () => fog = false;
+            Host.Resetting += () => { fog = false; fogColor = Color.gray; fogStartDistance = 0; fogEndDistance = 300; fogDensity = 0.01f; fogMode = FogMode.ExponentialSquared; };
         }
     }
 

@@ -13,7 +13,7 @@ namespace UnityEngine
 
     public class TextGenerator
     {
-        public float GetPreferredWidth(string str, TextGenerationSettings settings) => (str ?? "").Split('\n').Max(l => l.Length) * settings.fontSize * 0.5f;
+        public float GetPreferredWidth(string str, TextGenerationSettings settings) => UI.Text.WidthOf(str, settings.fontSize);
     }
 }
 

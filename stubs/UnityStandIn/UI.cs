@@ -84,7 +84,11 @@ namespace UnityEngine.UI
         }
 
         /// <summary>No font metrics: each character is taken as half the font size wide, each line as one size high.</summary>
-        public float preferredWidth => (m_Text ?? "").Split('\n').Max(l => l.Length) * fontSize * 0.5f;
+        public float preferredWidth => WidthOf(m_Text, fontSize);
+
+        /// <summary>The width rule: half the font size a character, on the longest line.</summary>
+        internal static float WidthOf(string s, int size) => (s ?? "").Split('\n').Max(l => l.Length) * CharWidth(size);
+        internal static float CharWidth(int size) => size * 0.5f;
         public float preferredHeight => (m_Text ?? "").Split('\n').Length * fontSize * lineSpacing;
     }
 

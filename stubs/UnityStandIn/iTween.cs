@@ -10,6 +10,11 @@ public class iTween : MonoBehaviour
 {
     static readonly List<iTween> running = new List<iTween>();
 
+    static iTween()
+    {
+        Host.Resetting += running.Clear;
+    }
+
     Hashtable args;
     string kind;
     float duration, delay, elapsed;
