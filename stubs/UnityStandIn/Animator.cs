@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
+    public enum AnimatorCullingMode { AlwaysAnimate }
 
     public struct AnimatorStateInfo
     {
@@ -12,10 +12,6 @@ namespace UnityEngine
         public float normalizedTime { get; internal set; }
         public float length => 1;
         public bool IsName(string n) => name == n || (name != null && name.EndsWith("." + n));
-    }
-
-    public partial class RuntimeAnimatorController : Object
-    {
     }
 
     public partial class Animator : Behaviour
@@ -27,11 +23,7 @@ namespace UnityEngine
 
         public float speed = 1;
         public AnimatorCullingMode cullingMode;
-        public RuntimeAnimatorController runtimeAnimatorController;
-        public bool applyRootMotion;
 
-        /// <summary>The triggers set and not reset or consumed, for the host to see.</summary>
-        public IReadOnlyCollection<string> Triggers => triggers;
         public string CurrentState => state;
 
         public void Play(string stateName) => Play(stateName, -1, 0);
@@ -43,13 +35,8 @@ namespace UnityEngine
         }
 
         public void SetTrigger(string name) => triggers.Add(name);
-        public void ResetTrigger(string name) => triggers.Remove(name);
         public void SetBool(string name, bool value) => parameters[name] = value;
         public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
-        public void SetInteger(string name, int value) => parameters[name] = value;
-        public int GetInteger(string name) => parameters.TryGetValue(name, out object v) && v is int i ? i : 0;
-        public void SetFloat(string name, float value) => parameters[name] = value;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0;
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
         {

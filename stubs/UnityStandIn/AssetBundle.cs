@@ -39,10 +39,7 @@ namespace UnityEngine
             return request;
         }
 
-        public static IEnumerable<AssetBundle> GetAllLoadedAssetBundles() => loaded.ToArray();
-
         public T LoadAsset<T>(string name) where T : Object => LoadAsset(name, typeof(T)) as T;
-        public Object LoadAsset(string name) => LoadAsset(name, typeof(GameObject));
         public Object LoadAsset(string name, Type type)
         {
             string path = Path.Combine(folder, name);

@@ -9,8 +9,6 @@ namespace UnityEngine
         public float length { get; internal set; }
         public int frequency { get; internal set; } = 44100;
         public int channels { get; internal set; } = 1;
-        public int samples => (int)(length * frequency);
-        public bool LoadAudioData() => true;
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
@@ -54,11 +52,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1;
-        public float pitch = 1;
         public bool loop;
-        public bool mute;
-        public float spatialBlend;
-        public Audio.AudioMixerGroup outputAudioMixerGroup;
 
         float startedAt = -1;
         float pausedAt = -1;
@@ -96,25 +90,8 @@ namespace UnityEngine
         }
 
         public void Play(ulong delay) => Play();
-        public void PlayDelayed(float delay) { startedAt = Time.time + delay; pausedAt = -1; }
         public void Stop() { startedAt = -1; pausedAt = -1; }
         public void Pause() { if (startedAt >= 0 && pausedAt < 0) pausedAt = Time.time; }
-        public void UnPause() { if (pausedAt >= 0) { startedAt += Time.time - pausedAt; pausedAt = -1; } }
         public void PlayOneShot(AudioClip c) => lastOneShot = c;
-        public void PlayOneShot(AudioClip c, float volumeScale) => lastOneShot = c;
-        public static void PlayClipAtPoint(AudioClip c, Vector3 position) { }
-    }
-
-    public partial class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1;
-        public static bool pause { get; set; }
-    }
-}
-
-namespace UnityEngine.Audio
-{
-    public partial class AudioMixerGroup : Object
-    {
     }
 }

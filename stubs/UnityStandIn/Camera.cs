@@ -5,12 +5,8 @@ namespace UnityEngine
     public partial class Camera : Behaviour
     {
         public float fieldOfView = 60;
-        public float orthographicSize = 5;
         public bool orthographic = true;
-        public float nearClipPlane = 0.3f, farClipPlane = 1000;
-        public Color backgroundColor;
-        public int cullingMask = -1;
-        public float depth;
+        public float nearClipPlane = 0.3f;
 
         public static Camera main
         {
@@ -21,9 +17,7 @@ namespace UnityEngine
             }
         }
 
-        public Vector3 ScreenToWorldPoint(Vector3 p) => new Vector3(p.x, p.y, transform.position.z + p.z);
         public Vector3 WorldToScreenPoint(Vector3 p) => !orthographic ? PerspectiveScreenPoint(p) : new Vector3(p.x, p.y, p.z - transform.position.z);
-        public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
         public Ray ScreenPointToRay(Vector3 p) => !orthographic ? PerspectiveRay(p) : new Ray(new Vector3(p.x, p.y, transform.position.z), Vector3.forward);
 
         /// <summary>A ray from the camera through the viewport point, along the camera's facing.</summary>
@@ -34,16 +28,12 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 1920;
         public static int height { get; set; } = 1080;
-        public static float dpi => 96;
-        public static bool fullScreen { get; set; }
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
         public static int sleepTimeout { get; set; }
     }
 
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     /// <summary>No immediate-mode GUI is drawn: OnGUI is not called.</summary>
@@ -51,6 +41,4 @@ namespace UnityEngine
     {
         public static void Label(string text) { }
     }
-
-    public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
 }

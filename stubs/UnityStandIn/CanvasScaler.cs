@@ -3,11 +3,9 @@ namespace UnityEngine.UI
 {
     public partial class CanvasScaler : UnityEngine.EventSystems.UIBehaviour
     {
-        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
+        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize }
 
         public ScaleMode uiScaleMode;
-        public Vector2 referenceResolution = new Vector2(800, 600);
         public float matchWidthOrHeight;
-        public float scaleFactor = 1;
     }
 }

@@ -11,7 +11,6 @@ namespace Cinemachine
 
     public partial class CinemachineFramingTransposer : CinemachineComponentBase
     {
-        public float m_ScreenX = 0.5f;
         public float m_ScreenY = 0.5f;
     }
 
@@ -19,7 +18,6 @@ namespace Cinemachine
     {
         public Transform Follow;
         public Transform LookAt;
-        public int Priority = 10;
         readonly List<CinemachineComponentBase> pipeline = new List<CinemachineComponentBase> { new CinemachineFramingTransposer() };
 
         /// <summary>The camera's body stage of the given kind (a framing transposer by default).</summary>

@@ -8,7 +8,6 @@ using UnityEngine;
 namespace DG.Tweening
 {
     public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
-    public enum Ease { Unset, Linear, InOutQuad, OutQuad, InQuad }
 
     public delegate void TweenCallback();
 
@@ -23,8 +22,6 @@ namespace DG.Tweening
         public bool active { get; internal set; } = true;
         public bool playing { get; private set; } = true;
 
-        public bool IsActive() => active;
-        public bool IsPlaying() => active && playing;
         public void Play() => playing = true;
         public void Pause() => playing = false;
         public void Kill(bool complete = false)
@@ -84,21 +81,12 @@ namespace DG.Tweening
             tweens.RemoveAll(t => !t.active);
         }
 
-        public static int Kill(object target, bool complete = false)
-        {
-            List<Tween> found = tweens.Where(t => t.active && Equals(t.target, target)).ToList();
-            foreach (Tween t in found) t.Kill(complete);
-            return found.Count;
-        }
-
         public static int KillAll(bool complete = false)
         {
             int n = tweens.Count(t => t.active);
             foreach (Tween t in tweens.ToList()) t.Kill(complete);
             return n;
         }
-
-        public static int TotalPlayingTweens() => tweens.Count(t => t.IsPlaying());
     }
 
     internal class DOTweenRunner : MonoBehaviour
@@ -113,7 +101,6 @@ namespace DG.Tweening
     {
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween => t;
     }
 
     public static class ShortcutExtensions

@@ -4,11 +4,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
@@ -21,7 +20,6 @@ namespace UnityEngine
         public bool enabled { get; set; }
         public Quaternion attitude { get; set; } = Quaternion.identity;
         public Vector3 rotationRate { get; set; }
-        public Vector3 gravity { get; set; } = new Vector3(0, -1, 0);
     }
 
     public static partial class Input
@@ -31,7 +29,6 @@ namespace UnityEngine
         public static Gyroscope gyro { get; } = new Gyroscope();
         public static int touchCount => touches.Count;
         public static Touch GetTouch(int index) => touches[index];
-        public static Touch[] touchesArray => touches.ToArray();
 
         /// <summary>The host puts a touch on the screen; scripts see it during the next frame only.</summary>
         public static void AddTouch(Touch touch) => pendingTouches.Add(touch);
@@ -59,9 +56,6 @@ namespace UnityEngine
     public static partial class SystemInfo
     {
         public static bool supportsGyroscope { get; set; }
-        public static string deviceModel => "stand-in";
-        public static string deviceUniqueIdentifier => "stand-in";
-        public static string operatingSystem => "Linux";
     }
 }
 
@@ -72,7 +66,6 @@ namespace UnityEngine.XR
         public static bool enabled { get; set; }
         public static float eyeTextureResolutionScale { get; set; } = 1;
         public static string loadedDeviceName { get; private set; } = "";
-        public static string[] supportedDevices => new[] { "", "cardboard", "None" };
 
         /// <summary>Takes effect at once (Unity waits for the next frame).</summary>
         public static void LoadDeviceByName(string deviceName) => loadedDeviceName = deviceName;
@@ -86,7 +79,6 @@ public static class PlayerPrefsX
 {
     public static void SetBool(string name, bool value) => UnityEngine.PlayerPrefs.SetInt(name, value ? 1 : 0);
     public static bool GetBool(string name) => UnityEngine.PlayerPrefs.GetInt(name) == 1;
-    public static bool GetBool(string name, bool defaultValue) => UnityEngine.PlayerPrefs.HasKey(name) ? GetBool(name) : defaultValue;
 }
 
 namespace TMPro

@@ -10,13 +10,9 @@ namespace UnityEngine
         public static float unscaledTime { get; private set; }
         public static float deltaTime => Host.FrameTime * timeScale;
         public static float unscaledDeltaTime => Host.FrameTime;
-        public static float smoothDeltaTime => deltaTime;
         public static float fixedDeltaTime { get; set; } = Host.FrameTime;
-        public static float fixedTime => time;
         public static float timeScale { get; set; } = 1;
         public static int frameCount { get; private set; }
-        public static float realtimeSinceStartup => unscaledTime;
-        public static float timeSinceLevelLoad => time - levelLoadTime;
         static float levelLoadTime;
 
         internal static void Tick(float dt)
@@ -38,24 +34,15 @@ namespace UnityEngine
 
     public static partial class Debug
     {
-        public static bool isDebugBuild => true;
         static void Write(string kind, object message) => Host.Log?.WriteLine(kind + message);
         public static void Log(object message) => Write("", message);
-        public static void Log(object message, Object context) => Write("", message);
-        public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
         public static void LogWarning(object message) => Write("warning: ", message);
-        public static void LogWarning(object message, Object context) => Write("warning: ", message);
         public static void LogError(object message) => Write("error: ", message);
-        public static void LogError(object message, Object context) => Write("error: ", message);
-        public static void LogErrorFormat(string format, params object[] args) => Write("error: ", string.Format(format, args));
         public static void LogException(Exception exception) => Write("exception: ", exception);
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0) { }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+    public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum SystemLanguage { English = 10, Greek = 13, Unknown = 43 }
 
     public static partial class Application
     {
@@ -65,25 +52,14 @@ namespace UnityEngine
         public static string dataPath => Path.Combine(AppContext.BaseDirectory, "Data");
         public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
         public static string persistentDataPath => persistent;
-        public static string temporaryCachePath => Path.Combine(persistent, "Cache");
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
         public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
-        public static bool isEditor => false;
-        public static bool isPlaying => true;
-        public static bool isFocused => true;
-        public static string version { get; set; } = "1.0";
-        public static string productName => "Game";
-        public static string identifier => "game";
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
-        public static SystemLanguage systemLanguage => SystemLanguage.English;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
         /// <summary>Set by Quit, for the host to see.</summary>
         public static bool quitRequested { get; private set; }
-        public static string lastOpenedURL { get; private set; }
         public static void Quit() => quitRequested = true;
-        public static void OpenURL(string url) => lastOpenedURL = url;
 
         internal static void SetPersistentDataPath(string path)
         {
@@ -107,19 +83,12 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
     [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class MinAttribute : Attribute { public MinAttribute(float min) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class MultilineAttribute : Attribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type a) { } public RequireComponent(Type a, Type b) { } }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } }
+    [AttributeUsage(AttributeTargets.Field)] public class MultilineAttribute : Attribute { public MultilineAttribute() { } }
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type a) { } }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteAlways : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class CreateAssetMenuAttribute : Attribute { public string fileName { get; set; } public string menuName { get; set; } public int order { get; set; } }
-    [AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string name) { } }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DefaultExecutionOrder : Attribute { public DefaultExecutionOrder(int order) { } }
+    [AttributeUsage(AttributeTargets.Class)] public sealed class CreateAssetMenuAttribute : Attribute { public string fileName { get; set; } public string menuName { get; set; } }
 
     public partial class ScriptableObject : Object
     {
@@ -145,10 +114,6 @@ namespace UnityEngine
 
     public partial class Sprite : Object
     {
-        public Texture2D texture { get; set; }
-        public Rect rect => texture == null ? new Rect(0, 0, 1, 1) : new Rect(0, 0, texture.width, texture.height);
-        public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, pivot = pivot, name = texture?.name };
     }
 
     public partial class Material : Object
@@ -157,12 +122,10 @@ namespace UnityEngine
         public Shader shader { get; set; }
         public Texture mainTexture { get; set; }
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { color = source.color; shader = source.shader; mainTexture = source.mainTexture; }
     }
 
     public partial class Shader : Object
     {
-        public static Shader Find(string name) => new Shader { name = name };
     }
 
     public partial class TextAsset : Object
@@ -171,7 +134,6 @@ namespace UnityEngine
         public TextAsset() : this("") { }
         public TextAsset(string text) { content = text; }
         public string text => content;
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(content);
     }
 
     public partial class Font : Object

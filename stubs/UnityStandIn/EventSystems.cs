@@ -17,7 +17,6 @@ namespace UnityEngine.EventSystems
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
     public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
-    public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
     public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
     public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
     public interface IUpdateSelectedHandler : IEventSystemHandler { void OnUpdateSelected(BaseEventData eventData); }
@@ -31,8 +30,6 @@ namespace UnityEngine.EventSystems
     public class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem) { }
-        public bool used { get; private set; }
-        public void Use() => used = true;
         public GameObject selectedObject
         {
             get => EventSystem.current?.currentSelectedGameObject;
@@ -46,12 +43,11 @@ namespace UnityEngine.EventSystems
         public float distance;
         public Vector3 worldPosition;
         public Vector2 screenPosition;
-        public bool isValid => gameObject != null;
     }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left, Right, Middle }
+        public enum InputButton { Left }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public GameObject pointerEnter { get; set; }
         public GameObject pointerPress { get; set; }
@@ -61,17 +57,12 @@ namespace UnityEngine.EventSystems
         public RaycastResult pointerPressRaycast { get; set; }
         public List<GameObject> hovered = new List<GameObject>();
         public bool eligibleForClick { get; set; }
-        public int pointerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
         public Vector2 pressPosition { get; set; }
-        public float clickTime { get; set; }
         public int clickCount { get; set; }
         public bool dragging { get; set; }
-        public bool useDragThreshold { get; set; } = true;
         public InputButton button { get; set; }
-        public Camera enterEventCamera => Camera.main;
-        public Camera pressEventCamera => Camera.main;
     }
 
     public static class ExecuteEvents
@@ -126,7 +117,6 @@ namespace UnityEngine.EventSystems
         public static Action<ISelectHandler, BaseEventData> selectHandler => (h, d) => h.OnSelect(d);
         public static Action<IDeselectHandler, BaseEventData> deselectHandler => (h, d) => h.OnDeselect(d);
         public static Action<IUpdateSelectedHandler, BaseEventData> updateSelectedHandler => (h, d) => h.OnUpdateSelected(d);
-        public static Action<ISubmitHandler, BaseEventData> submitHandler => (h, d) => h.OnSubmit(d);
     }
 
     public partial class EventSystem : UIBehaviour
@@ -167,9 +157,6 @@ namespace UnityEngine.EventSystems
             ExecuteEvents.Execute(selected, data, ExecuteEvents.selectHandler);
             alreadySelecting = false;
         }
-
-        public bool IsPointerOverGameObject() => Host.PointerOver != null;
-        public bool IsPointerOverGameObject(int pointerId) => Host.PointerOver != null;
 
         /// <summary>The host's object under the pointer and its parents.</summary>
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> results)

@@ -406,7 +406,6 @@ namespace UnityEngine
         }
 
         internal static void CancelScheduled(object owner, string tag) => scheduled.RemoveAll(s => s.owner == owner && (tag == null || s.tag == tag));
-        internal static bool IsScheduled(object owner, string tag) => scheduled.Any(s => s.owner == owner && (tag == null || s.tag == tag));
 
         static void RunScheduled()
         {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Delete = 127, LeftArrow = 276, RightArrow = 275, UpArrow = 273, DownArrow = 274, Mouse0 = 323, Mouse1 = 324 }
+    public enum KeyCode { Backspace = 8, Escape = 27, Delete = 127 }
 
     public static partial class Input
     {
@@ -18,9 +18,6 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int b) => up[b];
         public static bool GetKey(KeyCode k) => keys.Contains(k);
         public static bool GetKeyDown(KeyCode k) => keysDown.Contains(k);
-        public static bool GetKeyUp(KeyCode k) => keysUp.Contains(k);
-        public static bool anyKey => keys.Count > 0 || buttons[0] || buttons[1];
-        public static bool anyKeyDown => keysDown.Count > 0 || down[0] || down[1];
 
         /// <summary>The host presses or releases a mouse button; scripts see it during the next frame.</summary>
         public static void SetMouseButton(int b, bool pressed)

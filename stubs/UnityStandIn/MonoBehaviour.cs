@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         internal bool awoken;
         internal bool started;
-        public bool useGUILayout { get; set; }
 
         public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
@@ -19,7 +18,6 @@ namespace UnityEngine
             return found && r is IEnumerator e ? StartCoroutine(e) : null;
         }
         public void StopCoroutine(Coroutine routine) => Host.StopCoroutines(this, c => c == routine);
-        public void StopCoroutine(IEnumerator routine) => Host.StopCoroutines(this, c => c.Root == routine);
         public void StopCoroutine(string methodName) => Host.StopCoroutines(this, c => c.MethodName == methodName);
         public void StopAllCoroutines() => Host.StopCoroutines(this, c => true);
 
@@ -34,9 +32,6 @@ namespace UnityEngine
             Host.Schedule(Time.time + time, Run, this, methodName);
         }
         public void CancelInvoke() => Host.CancelScheduled(this, null);
-        public void CancelInvoke(string methodName) => Host.CancelScheduled(this, methodName);
-        public bool IsInvoking() => Host.IsScheduled(this, null);
-        public bool IsInvoking(string methodName) => Host.IsScheduled(this, methodName);
 
         public static void print(object message) => Debug.Log(message);
     }
@@ -62,13 +57,6 @@ namespace UnityEngine
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float until;
-        public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting => Time.realtimeSinceStartup < until;
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction
@@ -106,7 +94,6 @@ namespace UnityEngine
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         public event Action<AsyncOperation> completed;
 
         internal void Complete()

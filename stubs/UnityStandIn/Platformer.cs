@@ -26,7 +26,6 @@ namespace Platformer
     {
         readonly Dictionary<string, int> items = new Dictionary<string, int>();
 
-        public void Add(string item, int amount = 1) => items[item] = Count(item) + amount;
         public int Count(string item) => items.TryGetValue(item, out int n) ? n : 0;
     }
 

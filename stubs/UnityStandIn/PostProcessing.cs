@@ -8,7 +8,5 @@ namespace UnityEngine.Rendering.PostProcessing
 
     public partial class PostProcessVolume : MonoBehaviour
     {
-        public bool isGlobal;
-        public float weight = 1;
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for Unity's RenderSettings and QualitySettings (not Unity's code): they keep the values set.
 namespace UnityEngine
 {
-    public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
+    public enum FogMode { ExponentialSquared = 3 }
 
     public static partial class RenderSettings
     {

@@ -15,9 +15,7 @@ namespace UnityEngine.SceneManagement
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
         public bool isLoaded { get { int h = handle; return SceneManager.loaded.Any(s => s.handle == h); } }
-        public bool IsValid() => handle != 0;
         public GameObject[] GetRootGameObjects() { int h = handle; return Host.AllObjects().Where(g => g.transform.parent == null && g.sceneOf.handle == h).ToArray(); }
-        public int rootCount => GetRootGameObjects().Length;
 
         internal static readonly Scene DontDestroy = new Scene { handle = -1, name = "DontDestroyOnLoad", buildIndex = -1 };
 
@@ -63,11 +61,9 @@ namespace UnityEngine.SceneManagement
         static Scene NewScene(string name) => new Scene { handle = nextHandle++, name = name, buildIndex = BuildScenes.IndexOf(name) };
 
         public static int sceneCount => loaded.Count;
-        public static int sceneCountInBuildSettings => BuildScenes.Count;
         public static Scene GetActiveScene() => active;
         public static Scene GetSceneAt(int index) => loaded[index];
         public static Scene GetSceneByName(string name) => loaded.FirstOrDefault(s => s.name == name);
-        public static Scene GetSceneByBuildIndex(int index) => loaded.FirstOrDefault(s => s.buildIndex == index);
         public static bool SetActiveScene(Scene scene)
         {
             if (!scene.isLoaded) return false;
@@ -78,13 +74,9 @@ namespace UnityEngine.SceneManagement
         }
 
         public static void LoadScene(string name) => LoadScene(name, LoadSceneMode.Single);
-        public static void LoadScene(int index) => LoadScene(BuildScenes[index], LoadSceneMode.Single);
-        public static void LoadScene(int index, LoadSceneMode mode) => LoadScene(BuildScenes[index], mode);
         public static void LoadScene(string name, LoadSceneMode mode) => pending.Add((name, mode, null));
 
         public static AsyncOperation LoadSceneAsync(string name) => LoadSceneAsync(name, LoadSceneMode.Single);
-        public static AsyncOperation LoadSceneAsync(int index) => LoadSceneAsync(BuildScenes[index], LoadSceneMode.Single);
-        public static AsyncOperation LoadSceneAsync(int index, LoadSceneMode mode) => LoadSceneAsync(BuildScenes[index], mode);
         public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode)
         {
             var op = new AsyncOperation();
@@ -93,7 +85,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public static AsyncOperation UnloadSceneAsync(string name) => UnloadSceneAsync(GetSceneByName(name));
-        public static AsyncOperation UnloadSceneAsync(int index) => UnloadSceneAsync(GetSceneByBuildIndex(index));
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {
             if (loaded.Count(s => !pendingUnloads.Any(p => p.scene == s)) <= 1)

@@ -8,15 +8,8 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-
     public partial class Canvas : Behaviour
     {
-        public RenderMode renderMode;
-        public Camera worldCamera;
-        public int sortingOrder;
-        public bool overrideSorting;
-        public float scaleFactor = 1;
         public static void ForceUpdateCanvases() { }
     }
 
@@ -27,10 +20,6 @@ namespace UnityEngine
         public bool blocksRaycasts = true;
         public bool ignoreParentGroups;
     }
-
-    public partial class CanvasRenderer : Component
-    {
-    }
 }
 
 namespace UnityEngine.UI
@@ -38,38 +27,26 @@ namespace UnityEngine.UI
     public partial class Graphic : UIBehaviour
     {
         [SerializeField] protected Color m_Color = Color.white;
-        public bool raycastTarget = true;
         public virtual Color color { get => m_Color; set => m_Color = value; }
         public RectTransform rectTransform => transform as RectTransform;
-        public Canvas canvas => GetComponentInParent<Canvas>();
         public Material material { get; set; }
-        public virtual void SetAllDirty() { }
         public virtual void SetVerticesDirty() { }
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { m_Color.a = alpha; }
-        public void CrossFadeColor(Color target, float duration, bool ignoreTimeScale, bool useAlpha) { m_Color = target; }
     }
 
     public partial class MaskableGraphic : Graphic
     {
-        public bool maskable = true;
     }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter }
     public enum HorizontalWrapMode { Wrap, Overflow }
-    public enum VerticalWrapMode { Truncate, Overflow }
 
     public partial class Text : MaskableGraphic
     {
         [SerializeField] protected string m_Text = "";
         public Font font;
         public int fontSize = 14;
-        public FontStyle fontStyle;
         public TextAnchor alignment;
-        public bool supportRichText = true;
-        public bool resizeTextForBestFit;
         public HorizontalWrapMode horizontalOverflow;
-        public VerticalWrapMode verticalOverflow;
         public float lineSpacing = 1;
 
         public virtual string text
@@ -94,23 +71,13 @@ namespace UnityEngine.UI
 
     public partial class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
         [SerializeField] Sprite m_Sprite;
-        public Sprite overrideSprite;
-        public Type type;
-        public FillMethod fillMethod;
         public float fillAmount = 1;
-        public bool preserveAspect;
-        public bool fillClockwise = true;
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
-        public void SetNativeSize() { }
     }
 
     public partial class RawImage : MaskableGraphic
     {
-        public Texture texture;
-        public Rect uvRect = new Rect(0, 0, 1, 1);
     }
 
     [Serializable]
@@ -122,22 +89,11 @@ namespace UnityEngine.UI
         public Sprite disabledSprite;
     }
 
-    [Serializable]
-    public struct ColorBlock
-    {
-        public Color normalColor, highlightedColor, pressedColor, selectedColor, disabledColor;
-        public float colorMultiplier, fadeDuration;
-        public static ColorBlock defaultColorBlock => new ColorBlock { normalColor = Color.white, highlightedColor = Color.white, pressedColor = Color.white, selectedColor = Color.white, disabledColor = Color.gray, colorMultiplier = 1, fadeDuration = 0.1f };
-    }
-
     public partial class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
     {
-        public enum Transition { None, ColorTint, SpriteSwap, Animation }
         [SerializeField] bool m_Interactable = true;
         public Graphic targetGraphic;
-        public Transition transition = Transition.ColorTint;
         public SpriteState spriteState;
-        public ColorBlock colors = ColorBlock.defaultColorBlock;
 
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
         public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
@@ -157,7 +113,6 @@ namespace UnityEngine.UI
             return true;
         }
 
-        public virtual void Select() => EventSystem.current.SetSelectedGameObject(gameObject);
         public virtual void OnPointerDown(PointerEventData eventData) { }
         public virtual void OnPointerUp(PointerEventData eventData) { }
         public virtual void OnPointerEnter(PointerEventData eventData) { }
@@ -193,24 +148,11 @@ namespace UnityEngine.UI
         public Graphic graphic;
         public ToggleEvent onValueChanged = new ToggleEvent();
 
-        public ToggleGroup group
-        {
-            get => m_Group;
-            set
-            {
-                m_Group?.toggles.Remove(this);
-                m_Group = value;
-                m_Group?.toggles.Add(this);
-            }
-        }
-
         public bool isOn
         {
             get => m_IsOn;
             set => Set(value, true);
         }
-
-        public void SetIsOnWithoutNotify(bool value) => Set(value, false);
 
         void Set(bool value, bool notify)
         {
@@ -237,22 +179,15 @@ namespace UnityEngine.UI
     {
         internal readonly List<Toggle> toggles = new List<Toggle>();
         public bool allowSwitchOff;
-        public bool AnyTogglesOn() => toggles.Any(t => t.isOn);
-        public IEnumerable<Toggle> ActiveToggles() => toggles.Where(t => t.isOn);
-        public void SetAllTogglesOff() { bool a = allowSwitchOff; allowSwitchOff = true; foreach (Toggle t in toggles.ToList()) t.isOn = false; allowSwitchOff = a; }
     }
 
     public partial class Slider : Selectable, IDragHandler, IInitializePotentialDragHandler
     {
-        public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
         [Serializable] public class SliderEvent : UnityEvent<float> { }
         [SerializeField] float m_Value;
         public float minValue;
         public float maxValue = 1;
         public bool wholeNumbers;
-        public Direction direction;
-        public RectTransform fillRect;
-        public RectTransform handleRect;
         public SliderEvent onValueChanged = new SliderEvent();
 
         public float value { get => m_Value; set => Set(value, true); }
@@ -261,7 +196,6 @@ namespace UnityEngine.UI
             get => Mathf.Approximately(minValue, maxValue) ? 0 : Mathf.InverseLerp(minValue, maxValue, m_Value);
             set => this.value = Mathf.Lerp(minValue, maxValue, value);
         }
-        public void SetValueWithoutNotify(float v) => Set(v, false);
 
         void Set(float v, bool notify)
         {
@@ -290,74 +224,34 @@ namespace UnityEngine.UI
 
     public partial class Scrollbar : Selectable
     {
-        [Serializable] public class ScrollEvent : UnityEvent<float> { }
         public float value;
-        public float size = 1;
-        public ScrollEvent onValueChanged = new ScrollEvent();
     }
 
     public partial class ScrollRect : UIBehaviour
     {
-        [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
-        public RectTransform content;
-        public RectTransform viewport;
-        public bool horizontal = true;
-        public bool vertical = true;
-        public Scrollbar verticalScrollbar;
-        public Scrollbar horizontalScrollbar;
-        public ScrollRectEvent onValueChanged = new ScrollRectEvent();
         public float verticalNormalizedPosition { get; set; } = 1;
-        public float horizontalNormalizedPosition { get; set; }
-        public Vector2 normalizedPosition { get => new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); set { horizontalNormalizedPosition = value.x; verticalNormalizedPosition = value.y; } }
-        public Vector2 velocity { get; set; }
-        public void StopMovement() => velocity = Vector2.zero;
     }
 
     public partial class LayoutGroup : UIBehaviour
     {
         public RectOffset padding = new RectOffset();
-        public TextAnchor childAlignment;
     }
 
     public partial class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
-        public float spacing;
-        public bool childForceExpandWidth = true, childForceExpandHeight = true, childControlWidth, childControlHeight;
     }
 
     public partial class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-    public partial class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 
     public partial class GridLayoutGroup : LayoutGroup
     {
-        public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
         public Vector2 cellSize = new Vector2(100, 100);
         public Vector2 spacing;
-        public Constraint constraint;
-        public int constraintCount = 2;
-    }
-
-    public partial class ContentSizeFitter : UIBehaviour
-    {
-        public enum FitMode { Unconstrained, MinSize, PreferredSize }
-        public FitMode horizontalFit, verticalFit;
-    }
-
-    public partial class LayoutElement : UIBehaviour
-    {
-        public bool ignoreLayout;
-        public float minWidth = -1, minHeight = -1, preferredWidth = -1, preferredHeight = -1, flexibleWidth = -1, flexibleHeight = -1;
     }
 
     public static class LayoutRebuilder
     {
         public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
-        public static void MarkLayoutForRebuild(RectTransform rect) { }
-    }
-
-    public partial class Mask : UIBehaviour
-    {
-        public bool showMaskGraphic = true;
     }
 }
 
@@ -366,10 +260,7 @@ namespace UnityEngine
     [Serializable]
     public class RectOffset
     {
-        public int left, right, top, bottom;
+        public int left, right;
         public RectOffset() { }
-        public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
-        public int horizontal => left + right;
-        public int vertical => top + bottom;
     }
 }

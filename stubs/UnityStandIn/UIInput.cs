@@ -8,17 +8,12 @@ namespace UnityEngine.UI
 {
     public partial class InputField : Selectable, IPointerClickHandler, IUpdateSelectedHandler, ISubmitHandler
     {
-        public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
-        public enum LineType { SingleLine, MultiLineSubmit, MultiLineNewline }
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
 
         [SerializeField] string m_Text = "";
         public Text textComponent;
-        public Graphic placeholder;
         public int characterLimit;
-        public ContentType contentType;
-        public LineType lineType;
         public bool readOnly;
         public OnChangeEvent onValueChanged = new OnChangeEvent();
         public SubmitEvent onEndEdit = new SubmitEvent();
@@ -33,8 +28,6 @@ namespace UnityEngine.UI
             get => m_Text;
             set => SetText(value, true);
         }
-
-        public void SetTextWithoutNotify(string value) => SetText(value, false);
 
         void SetText(string value, bool notify)
         {
@@ -111,7 +104,6 @@ namespace UnityEngine.UI
         public class OptionData
         {
             public string text;
-            public Sprite image;
             public OptionData() { }
             public OptionData(string text) { this.text = text; }
         }
@@ -134,10 +126,7 @@ namespace UnityEngine.UI
             }
         }
 
-        public void SetValueWithoutNotify(int v) { m_Value = v; RefreshShownValue(); }
         public void AddOptions(List<string> texts) { foreach (string t in texts) options.Add(new OptionData(t)); RefreshShownValue(); }
-        public void AddOptions(List<OptionData> data) { options.AddRange(data); RefreshShownValue(); }
-        public void ClearOptions() { options.Clear(); m_Value = 0; RefreshShownValue(); }
 
         public void RefreshShownValue()
         {

@@ -31,10 +31,8 @@ public class iTween : MonoBehaviour
     }
 
     public static void MoveTo(GameObject target, Hashtable args) => Launch(target, args, "move");
-    public static void MoveTo(GameObject target, Vector3 position, float time) => Launch(target, Hash("position", position, "time", time), "move");
     public static void RotateTo(GameObject target, Hashtable args) => Launch(target, args, "rotate");
     public static void ScaleTo(GameObject target, Hashtable args) => Launch(target, args, "scale");
-    public static void ScaleTo(GameObject target, Vector3 scale, float time) => Launch(target, Hash("scale", scale, "time", time), "scale");
     public static void ScaleFrom(GameObject target, Hashtable args) => Launch(target, args, "scalefrom");
     public static void ShakePosition(GameObject target, Hashtable args) => Launch(target, args, "shake");
     public static void ValueTo(GameObject target, Hashtable args) => Launch(target, args, "value");
