@@ -144,7 +144,6 @@ namespace UnityEngine.UI
     {
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
         [SerializeField] bool m_IsOn;
-        [SerializeField] ToggleGroup m_Group;
         public Graphic graphic;
         public ToggleEvent onValueChanged = new ToggleEvent();
 
@@ -157,28 +156,15 @@ namespace UnityEngine.UI
         void Set(bool value, bool notify)
         {
             if (m_IsOn == value) return;
-            if (!value && m_Group != null && !m_Group.allowSwitchOff && m_Group.toggles.Count(t => t.m_IsOn) == 1) return;
             m_IsOn = value;
-            if (value && m_Group != null) foreach (Toggle t in m_Group.toggles.Where(t => t != this && t.m_IsOn).ToList()) t.Set(false, true);
             if (graphic != null) graphic.enabled = value;
             if (notify) onValueChanged.Invoke(value);
-        }
-
-        void Awake()
-        {
-            m_Group?.toggles.Add(this);
         }
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
             if (IsActive() && IsInteractable()) isOn = !isOn;
         }
-    }
-
-    public partial class ToggleGroup : UIBehaviour
-    {
-        internal readonly List<Toggle> toggles = new List<Toggle>();
-        public bool allowSwitchOff;
     }
 
     public partial class Slider : Selectable, IDragHandler, IInitializePotentialDragHandler
