@@ -13,7 +13,6 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = Host.FrameTime;
         public static float timeScale { get; set; } = 1;
         public static int frameCount { get; private set; }
-        static float levelLoadTime;
 
         internal static void Tick(float dt)
         {
@@ -24,12 +23,10 @@ namespace UnityEngine
 
         internal static void ResetClock()
         {
-            time = unscaledTime = levelLoadTime = 0;
+            time = unscaledTime = 0;
             frameCount = 0;
             timeScale = 1;
         }
-
-        internal static void LevelLoaded() => levelLoadTime = time;
     }
 
     public static partial class Debug

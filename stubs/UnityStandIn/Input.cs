@@ -9,8 +9,8 @@ namespace UnityEngine
     {
         static readonly bool[] buttons = new bool[3], down = new bool[3], up = new bool[3];
         static readonly bool[] pendingDown = new bool[3], pendingUp = new bool[3];
-        static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> pendingKeysDown = new HashSet<KeyCode>(), pendingKeysUp = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> pendingKeysDown = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get; set; }
         public static bool GetMouseButton(int b) => buttons[b];
@@ -30,7 +30,7 @@ namespace UnityEngine
         public static void SetKey(KeyCode k, bool pressed)
         {
             if (pressed && keys.Add(k)) pendingKeysDown.Add(k);
-            if (!pressed && keys.Remove(k)) pendingKeysUp.Add(k);
+            if (!pressed) keys.Remove(k);
         }
 
         internal static void BeginFrame()
@@ -44,9 +44,6 @@ namespace UnityEngine
             keysDown.Clear();
             keysDown.UnionWith(pendingKeysDown);
             pendingKeysDown.Clear();
-            keysUp.Clear();
-            keysUp.UnionWith(pendingKeysUp);
-            pendingKeysUp.Clear();
             BeginFrameExtra();
         }
 
@@ -58,9 +55,7 @@ namespace UnityEngine
             for (int i = 0; i < 3; i++) buttons[i] = down[i] = up[i] = pendingDown[i] = pendingUp[i] = false;
             keys.Clear();
             keysDown.Clear();
-            keysUp.Clear();
             pendingKeysDown.Clear();
-            pendingKeysUp.Clear();
             mousePosition = Vector3.zero;
             ClearDevices();
         }

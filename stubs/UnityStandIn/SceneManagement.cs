@@ -142,7 +142,6 @@ namespace UnityEngine.SceneManagement
             active = scene;
             Host.Build(() => build?.Invoke());
             active = mode == LoadSceneMode.Single ? scene : previous;
-            Time.LevelLoaded();
             sceneLoaded?.Invoke(scene, mode);
         }
     }
