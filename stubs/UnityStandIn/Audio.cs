@@ -1,4 +1,4 @@
-// Stand-in for Unity's AudioClip, AudioSource and AudioListener (not Unity's code): no sound, played by the clock.
+// Stand-in for Unity's AudioClip and AudioSource (not Unity's code): no sound, played by the clock.
 using System;
 using System.IO;
 
