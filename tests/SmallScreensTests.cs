@@ -12,7 +12,7 @@ namespace Game.Tests
         [Fact]
         public void BackToMenuButtonsLoadMain()
         {
-            Button back = null;
+            Button back = null, pauseBack = null;
             Host.Build(() =>
             {
                 back = UI("Back", null, typeof(Button)).GetComponent<Button>();
@@ -22,6 +22,18 @@ namespace Game.Tests
             Host.Frame();
             Assert.Equal("main", SceneManager.GetActiveScene().name);
             Assert.Null(GameObject.Find("Back"));
+
+            SceneManager.LoadScene("Tour");
+            Host.Frame();
+            Host.Build(() =>
+            {
+                pauseBack = UI("PauseBack", null, typeof(Button)).GetComponent<Button>();
+                pauseBack.onClick.AddListener(pauseBack.gameObject.AddComponent<UIManager>().BackToMainMenu);
+            });
+            Host.Click(pauseBack.gameObject);
+            Host.Frame();
+            Assert.Equal("main", SceneManager.GetActiveScene().name);
+            Assert.Null(GameObject.Find("PauseBack"));
         }
 
         [Fact]
