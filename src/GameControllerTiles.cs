@@ -29,6 +29,7 @@ public class GameControllerTiles : MonoBehaviour
     int correctTiles;
     bool endState;
     int RestartTimes = 0;
+    bool CanPlay = true;
     
     void OnDisable()
     {
@@ -89,8 +90,9 @@ public class GameControllerTiles : MonoBehaviour
    
     void Update()
     {
-        // Evaluate stays locked while a reset is available; otherwise it is rechecked every frame.
-        if(!resetBtn.GetComponent<Button>().interactable)
+        // Evaluate stays locked while a reset is available and after the last check; otherwise it
+        // is rechecked every frame.
+        if(!resetBtn.GetComponent<Button>().interactable && CanPlay)
         CheckForEvalEnable();
 
     }
@@ -127,9 +129,11 @@ public class GameControllerTiles : MonoBehaviour
         GetComponentInParent<ExZoomIn>().ZoomOut_();
 
         evalBtn.GetComponent<Button>().interactable = false;
-        // Reset is offered at most twice.
+        // Reset is offered at most twice; after the last check CanPlay stops the polling for good.
         if(RestartTimes<2)
             resetBtn.GetComponent<Button>().interactable = true;
+        else
+            CanPlay = false;
 
         print("evaluate");
     }

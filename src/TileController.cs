@@ -99,14 +99,15 @@ public class TileController : MonoBehaviour
     }
 
     /// <summary>
-    /// A tile in the slot of its own category is right and stays locked there.
+    /// A tile in the slot of its own category is right. Every checked tile in a slot stays locked
+    /// there until Reset.
     /// </summary>
     public bool EvaluateTile()
     {
         isInCorrectSlot = lastUsed != null && lastUsed.EvaluateCorrect(id);
+        locked = lastUsed != null;
         if (isInCorrectSlot)
         {
-            locked = true;
             StopAllCoroutines();
         }
         return isInCorrectSlot;

@@ -197,7 +197,7 @@ namespace Game.Tests
                 game.tiles = Go("Tray", game.transform).transform;
                 for (int b = 0; b < 2; b++)
                 {
-                    boards[b] = Box("Board" + b, game.transform, new Vector3(3 * b, 3, 6), new Vector3(2, 2, 1), "BoardSlot", typeof(BoardController));
+                    boards[b] = Box("Board" + b, game.transform, new Vector3(3 * b, 3, 4), new Vector3(2, 2, 1), "BoardSlot", typeof(BoardController));
                     boards[b].GetComponent<BoardController>().categoryId = b;
                     Go("SlotA", boards[b].transform, typeof(Slot)).transform.localPosition = new Vector3(-0.5f, 0, -0.5f);
                     Go("SlotB", boards[b].transform, typeof(Slot)).transform.localPosition = new Vector3(0.5f, 0, -0.5f);
@@ -221,19 +221,31 @@ namespace Game.Tests
             Drag(Tile("jump"), boards[1].transform.position);
             Assert.False(eval.interactable);
             Drag(Tile("small"), boards[0].transform.position);
-            Assert.Equal(new Vector3(3.5f, 3, 5.5f), Tile("jump").transform.position);
+            Assert.Equal(new Vector3(3.5f, 3, 3.5f), Tile("jump").transform.position);
             Assert.True(eval.interactable);
             Click(eval);
             Assert.True(Shown(Tile("run").transform, 0, 0, 2) && Shown(Tile("small").transform, 0, 0, 3));
             AssertSaved(2, 4, true);
+            // A crossed tile stays in its slot until Try again.
+            Drag(Tile("small"), new Vector3(3, -2, 3));
+            Assert.Equal(new Vector3(0.5f, 3, 3.5f), Tile("small").transform.position);
 
             Click(reset);
             Host.Advance(3);
             Assert.True(Tile("small").GetComponent<TileController>().IsInStartPosition());
             Assert.False(Shown(Tile("small").transform, 0, 0, 3));
-            Assert.Equal(new Vector3(-0.5f, 3, 5.5f), Tile("run").transform.position);
+            Assert.Equal(new Vector3(-0.5f, 3, 3.5f), Tile("run").transform.position);
+            Drag(Tile("jump"), boards[1].transform.position);
+            Drag(Tile("small"), boards[0].transform.position);
+            Click(eval);
+            AssertSaved(2, 4, true);
+            Click(reset);
+            Host.Advance(3);
             Drag(Tile("jump"), boards[0].transform.position);
             Drag(Tile("small"), boards[1].transform.position);
+            Click(eval);
+            AssertSaved(4, 4, true);
+            // After the last check, with no Try again left, Check stays off and scores nothing more.
             Click(eval);
             AssertSaved(4, 4, true);
             Assert.Empty(Host.Errors);
