@@ -172,8 +172,9 @@ public class Lock : MonoBehaviour
 
 
     /// <summary>
-    /// Shuffles every entry except the last, then reshuffles whenever the order is unchanged, so a
-    /// list where every shuffle matches the original would never return.
+    /// Shuffles every entry except the last (Fisher-Yates), then reshuffles whenever the order is
+    /// unchanged, so two or more different words come out in another order. A single word, or
+    /// words that are all the same, cannot change order and would never return.
     /// </summary>
     private void ShuffleSplitedPhrase()
     {
@@ -189,7 +190,8 @@ public class Lock : MonoBehaviour
             string temp = splittedPhraseList[indexRandom[index]];
             splittedPhraseList[indexRandom[index]] = splittedPhraseList[i];
             splittedPhraseList[i] = temp;
-            indexRandom.RemoveAt(index);
+            // Entry i is settled; the next pick is among the later entries only.
+            indexRandom.Remove(i);
         }
 
         bool stillTheSame = true;

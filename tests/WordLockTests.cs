@@ -101,6 +101,10 @@ namespace Game.Tests
             Lock first = container.locksArray[0], second = container.locksArray[1];
             Assert.NotEqual("The cat sat down.", first.createdPhraseSoFar);
             Assert.Equal("0/2", container.scoreText.text);
+            // Two words to shuffle and the ending: the only other order.
+            Lock birds = MakeLock("Birds", null, "birds|can|fly|!");
+            birds.gameObject.SetActive(true);
+            Assert.Equal("Birds fly can!", birds.createdPhraseSoFar);
 
             TurnTo(first, 1, "cat");
             TurnTo(first, 2, "sat");
