@@ -115,8 +115,14 @@ namespace Game.Tests
         [Fact]
         public void ClickedCellHighlightsItsWordAndBackspaceBlanksBackThroughTheWord()
         {
-            Click("R2 1");
+            // The crossing cell chooses its first word on one click, its second on the next.
             Color word = new Color32(200, 230, 235, 255);
+            Click("R0 1");
+            Assert.Equal((word, Color.white), (Find("R0 2").GetComponent<Image>().color, Find("R1 1").GetComponent<Image>().color));
+            Click("R0 1");
+            Assert.Equal((Color.white, word), (Find("R0 2").GetComponent<Image>().color, Find("R1 1").GetComponent<Image>().color));
+
+            Click("R2 1");
             Assert.Equal((word, Color.white), (Find("R1 1").GetComponent<Image>().color, Find("R0 0").GetComponent<Image>().color));
 
             Click("Num 1");

@@ -8,7 +8,7 @@ namespace lib
     /// <summary>
     /// One crossword cell; it lists every word it belongs to, two where words cross.
     /// </summary>
-    public class Letter : MonoBehaviour, IPointerClickHandler, IPointerUpHandler, IDropHandler, IUpdateSelectedHandler, ISelectHandler, IDeselectHandler
+    public class Letter : MonoBehaviour, IPointerClickHandler, IDropHandler, IUpdateSelectedHandler, ISelectHandler, IDeselectHandler
     {
         [HideInInspector]
         public List<List<GameObject>> letterWord = new List<List<GameObject>>();
