@@ -63,6 +63,15 @@ namespace Game.Tests
             Assert.Equal(1, sounds);
             Host.Frame(5);
             Assert.True(Object.FindObjectOfType<FaderCanvas>().canvasGroup.alpha > 0);
+            // From the end of the fade-in to the start of the fade-out a fader at alpha 1 covers every frame.
+            float[] Alphas() => Object.FindObjectsOfType<FaderCanvas>().Select(f => f.canvasGroup.alpha).ToArray();
+            Assert.True(Host.RunUntil(() => Alphas().Contains(1f), 1));
+            for (int frame = 0; !Alphas().Any(a => a < 1); frame++)
+            {
+                Assert.Contains(1f, Alphas());
+                Assert.True(frame < 100);
+                Host.Frame();
+            }
             Host.Advance(2);
 
             Assert.Equal("Main WordSearch", Loaded());

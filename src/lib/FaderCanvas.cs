@@ -5,12 +5,18 @@ namespace lib
 {
     /// <summary>
     /// A full-screen fade over the scene, on a prefab that starts opaque. FadeIn fades to opaque and
-    /// FadeOut to clear; each removes its own canvas when done.
+    /// FadeOut to clear; each removes its own canvas when done. A canvas outlives the scene it was
+    /// made in, so it covers a scene swap until it is removed.
     /// </summary>
     public class FaderCanvas : MonoBehaviour
     {
         public CanvasGroup canvasGroup;
         public float fadeTime = 0.5f;
+
+        void Awake()
+        {
+            DontDestroyOnLoad(gameObject);
+        }
 
         public IEnumerator FadeIn()
         {
