@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using lib;
 using TextEffects;
 using UMP;
@@ -204,6 +205,7 @@ namespace Game.Tests
             Assert.True(Open);
             Host.Click(GameObject.Find("Back"));
             Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "MenuVR", 5));
+            Assert.Equal("bookmenu", AssetBundleLoader.Instance.loadedBundles.Single()?.name);
             Assert.False(XRSettings.enabled);
             Assert.Empty(Host.Errors);
         }
