@@ -38,7 +38,7 @@ namespace Game.Tests
                 screen.GetComponent<BarController>().topBar = topBar;
                 subs = UI("Subs", canvas, typeof(Text)).GetComponent<Text>();
                 var displayer = UI("Subtitles", canvas, typeof(SubtitleDisplayer), typeof(startSubs)).GetComponent<SubtitleDisplayer>();
-                displayer.Subtitle = new TextAsset(File.ReadAllText(Path.Combine(Application.dataPath, "Resources", "subs", "Video", "A-1.srt")));
+                displayer.Subtitle = new TextAsset(File.ReadAllText(Path.Combine(Application.dataPath, "Resources", "subs", "Video", "A-1.txt")));
                 displayer.subsText = subs;
                 displayer.myVideoPlayerPlugin = player.gameObject;
 
