@@ -60,9 +60,10 @@ namespace Game.Tests
             words.wordsBtn = Button("Words", canvas, words.ShowWords);
             words.generalWordsBtn = Button("GeneralWords", canvas, words.ShowGeneralWords);
             words.phrasesBtn = Button("Phrases", canvas, words.ShowPhrases);
-            words.spellingTrapsBtn = Button("SpellingTraps", canvas);
+            words.spellingTrapsBtn = Button("SpellingTraps", canvas, () => words.spellingTrapsPanel.SetActive(true));
             words.spellingTrapsPanel = UI("SpellingTrapsPanel", canvas, typeof(AudioSource), typeof(SpellingTrapsScript));
             words.spellingTrapsPanel.GetComponent<SpellingTrapsScript>().audioSource = words.spellingTrapsPanel.GetComponent<AudioSource>();
+            words.spellingTrapsPanel.GetComponent<SpellingTrapsScript>().spellingTrapPrefab = Host.Prefab("Trap", typeof(RectTransform), typeof(Text), typeof(Button));
             words.rightButtonsPanel = UI("RightButtons", canvas);
             words.PlayAllBtn = Button("PlayAll", canvas);
             words.PauseAllBtn = Button("PauseAll", canvas, words.TurnOffPlayAll);
@@ -125,7 +126,15 @@ namespace Game.Tests
             Assert.False(Interactable("Words"));
             Assert.True(Interactable("SpellingTraps"));
             Assert.Equal(new[] { "3", "4" }, Row("L1W2").spellingTrapIndexes);
+            // The traps panel lists the trap words with their letters marked; a click plays the row's clip.
+            Click("SpellingTraps");
+            GameObject traps = GameObject.Find("SpellingTrapsPanel");
+            Assert.Equal(new[] { "key<color=red>b</color><color=red>o</color>ard" }, traps.GetComponentsInChildren<Text>().Select(t => t.text));
+            Host.Click(traps.GetComponentInChildren<Button>().gameObject);
+            AudioSource trapAudio = traps.GetComponent<AudioSource>();
+            Assert.True(trapAudio.isPlaying && trapAudio.clip.name == "L1W2");
             Click("GeneralWords");
+            Assert.False(trapAudio.isPlaying || traps.activeSelf);
             Assert.Equal("3.cable", Shown);
             Assert.True(Interactable("Words"));
             Click("Phrases");
