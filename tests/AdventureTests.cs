@@ -122,7 +122,9 @@ namespace Game.Tests
             ex.missionNames = new[] { "Cards", "Locks" };
             ex.checkpointContainer = Go("Checkpoints", ex.CanvasGamePlay.transform, typeof(RectTransform), typeof(GridLayoutGroup));
             ((RectTransform)ex.checkpointContainer.transform).sizeDelta = new Vector2(1000, 100);
+            ((RectTransform)ex.checkpointContainer.transform).pivot = new Vector2(0, 0.5f);
             ex.progressBar = Go("Progress", ex.CanvasGamePlay.transform, typeof(RectTransform), typeof(Image)).GetComponent<Image>();
+            ex.progressBar.rectTransform.sizeDelta = new Vector2(1000, 20);
             var cp = Host.Prefab("CheckPoint", typeof(RectTransform), typeof(Image), typeof(Button), typeof(CheckPointBtn)).GetComponent<CheckPointBtn>();
             cp.GetComponent<Button>().interactable = false;
             cp.misionName = Text("Mission", cp.transform);
@@ -211,12 +213,15 @@ namespace Game.Tests
             Assert.Null(GameObject.Find("Level/Players/Daniel"));
             Assert.True(GameObject.Find("GamePlay").activeSelf);
             Assert.Equal(new[] { "Cards", "Locks" }, Object.FindObjectsOfType<CheckPointBtn>().Select(c => c.misionName.text));
+            float fill = ExManager.MyVars.progressBar.fillAmount;
             Click("Level/Pause");
             Assert.False(PlayerManagerInGame.MyVars.Player_.GetComponent<PlayerController>().enabled);
             Click("Level/Continue");
             Assert.True(PlayerManagerInGame.MyVars.Player_.GetComponent<PlayerController>().enabled);
 
             PlayExercise(0, 3);
+            // The grid puts the two checkpoints at the bar's two ends, and the fill follows.
+            Assert.Equal(new[] { 0.05f, 0.95f }, new[] { fill, ExManager.MyVars.progressBar.fillAmount });
             Assert.Equal("3/4", Object.FindObjectsOfType<CheckPointBtn>()[0].score.text);
             Assert.Equal(1, SaveMyData.MyVars.CurrentEx);
             Assert.Equal(3, SaveMyData.MyVars.MyScoreAnaLvl[1][0]);

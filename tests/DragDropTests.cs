@@ -102,6 +102,8 @@ namespace Game.Tests
             Assert.Equal((Color)Green, G("Slot3").GetComponent<Image>().color);
             Assert.True(G("A").GetComponent<CanvasGroup>().blocksRaycasts);
             Assert.False(G("Slot3").GetComponent<CanvasGroup>().blocksRaycasts);
+            Drop("C", "Canvas");
+            Assert.Equal("Slot3", In("C"));
 
             Drop("A", "Slot1");
             Click("Check");

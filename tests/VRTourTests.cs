@@ -148,6 +148,12 @@ namespace Game.Tests
             Assert.True(GameObject.Find("PhoneEvents").activeSelf && GameObject.Find("Reticle") == null);
             Host.Advance(1.1f);
             Assert.True(Tour.narrationAudioSource.isPlaying && Tour.narrationAudioSource.clip.name == "voice0");
+            // The panel opened and closed: the narration goes on from where it paused.
+            Tap();
+            float paused = Tour.narrationAudioSource.time;
+            Host.Click(GameObject.Find("Close"));
+            Host.Advance(0.2f);
+            Assert.Equal(paused + 0.2f, Tour.narrationAudioSource.time, 3);
 
             // Near the end the screen fades to black and the next track starts.
             Assert.True(Host.RunUntil(() => MainMenuManager.CurrentTrack == 1, 10));

@@ -179,6 +179,8 @@ namespace Game.Tests
             Dropdown last = Result(6).dropdown;
             last.value = last.options.FindIndex(o => o.text == "are");
             Click("CheckAll");
+            // "are" stands first among the shuffled answers, after the template's "...": picked, it is graded.
+            Assert.Equal("are", Main.givenAnswersArray[5]);
             Assert.True(Result(6).wrongSign.activeSelf);
             Assert.Equal("is", Text("Answer6_1"));
             Assert.Equal("1 / 6", Text("Score"));

@@ -83,9 +83,10 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Starts from the beginning; a paused source resumes where it paused.</summary>
         public void Play()
         {
-            startedAt = Time.time;
+            startedAt = pausedAt >= 0 ? startedAt + Time.time - pausedAt : Time.time;
             pausedAt = -1;
         }
 

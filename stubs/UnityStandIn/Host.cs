@@ -137,6 +137,8 @@ namespace UnityEngine
             CallAll("Update");
             StepCoroutines(c => !(c.waitingOn is WaitForEndOfFrame) && !(c.waitingOn is WaitForFixedUpdate));
             CallAll("LateUpdate");
+            // The canvases' layout, as Unity's before it renders: after LateUpdate, before the end of the frame.
+            foreach (UI.GridLayoutGroup g in LiveBehaviours().OfType<UI.GridLayoutGroup>().Where(g => g.enabled)) g.SetLayout();
             StepCoroutines(c => c.waitingOn is WaitForEndOfFrame);
             FlushDestroyed();
             SceneManagement.SceneManager.ProcessPending();

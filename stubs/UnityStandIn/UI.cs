@@ -233,6 +233,23 @@ namespace UnityEngine.UI
     {
         public Vector2 cellSize = new Vector2(100, 100);
         public Vector2 spacing;
+
+        /// <summary>Sizes the active children to the cell and places them from the upper left, left to right,
+        /// wrapping at the group's width.</summary>
+        internal void SetLayout()
+        {
+            Rect r = ((RectTransform)transform).rect;
+            int columns = Math.Max(1, Mathf.FloorToInt((r.width - padding.left - padding.right + spacing.x + 0.001f) / (cellSize.x + spacing.x)));
+            int i = 0;
+            foreach (RectTransform child in transform.Children().OfType<RectTransform>().Where(c => c.gameObject.activeSelf))
+            {
+                child.sizeDelta = cellSize;
+                float x = r.xMin + padding.left + i % columns * (cellSize.x + spacing.x) + cellSize.x * child.pivot.x;
+                float y = r.y + r.height - i / columns * (cellSize.y + spacing.y) - cellSize.y * (1 - child.pivot.y);
+                child.localPosition = new Vector3(x, y, child.localPosition.z);
+                i++;
+            }
+        }
     }
 
     public static class LayoutRebuilder

@@ -101,6 +101,7 @@ namespace UnityEngine.UI
     public partial class Dropdown : Selectable, IPointerClickHandler
     {
         [Serializable] public class DropdownEvent : UnityEvent<int> { }
+        [Serializable]
         public class OptionData
         {
             public string text;
