@@ -151,6 +151,7 @@ public class VideoManager : MonoBehaviour
         narrationStarted = true;
         narrationAudioSource.Stop();
         narrationAudioSource.Play();
+        SubManager.MyVars.startNarration();
 
         videoStartPlaying = true;
 
@@ -240,6 +241,7 @@ public class VideoManager : MonoBehaviour
         PrePareVideoPath();
         FindCurrentData();
         InitSubtitles();
+        SubManager.MyVars.UpdateValues();
         UpdateAudioValues();
         FadeInAudioVolume();
         ChangeFadeToWhite();

@@ -55,9 +55,13 @@ namespace Game.Tests
             vm.ModeEvents = new[] { new GameObject("CardboardEvents"), new GameObject("PhoneEvents") };
             vm.reticlePointer = new GameObject("Reticle");
             vm.CanvasFade = new GameObject("CanvasFade", typeof(CanvasGroup));
-            vm.MySub = UI("Sub", null, typeof(Text));
-            vm.mySubText = vm.MySub.GetComponent<Text>();
-            vm.ScriptableData = new PhraseAsset[2];
+            // The subtitle toggle shows and hides the panel that holds SubManager's line.
+            vm.MySub = UI("Sub", null);
+            var subs = new GameObject("Subtitles", typeof(SubManager)).GetComponent<SubManager>();
+            subs.MySub = UI("Line", vm.MySub.transform, typeof(Text));
+            vm.mySubText = subs.MySub.GetComponent<Text>();
+            subs.MySubSource = vm.narrationAudioSource;
+            subs.ScriptableData = vm.ScriptableData = new PhraseAsset[2];
             for (int t = 0; t < 2; t++)
             {
                 PhraseAsset data = vm.ScriptableData[t] = ScriptableObject.CreateInstance<PhraseAsset>();
@@ -66,6 +70,7 @@ namespace Game.Tests
                 data.Clip = Clip("voice" + t);
                 data.MyAmbientClip = Clip("wind" + t);
                 data.MyMusicClip = Clip("music");
+                data.Timings.Add(new Timing(0.5f, 1.5f, Color.white, null, "Look " + t));
             }
 
             var audio = new GameObject("Audio", typeof(AudioSource), typeof(AudioManager)).GetComponent<AudioManager>();
@@ -148,6 +153,12 @@ namespace Game.Tests
             Assert.True(GameObject.Find("PhoneEvents").activeSelf && GameObject.Find("Reticle") == null);
             Host.Advance(1.1f);
             Assert.True(Tour.narrationAudioSource.isPlaying && Tour.narrationAudioSource.clip.name == "voice0");
+            Text line = Tour.mySubText;
+            Assert.False(line.gameObject.activeSelf);
+            Host.Advance(0.5f);
+            Assert.True(line.gameObject.activeSelf && line.text == "Look 0");
+            Host.Advance(1);
+            Assert.True(!line.gameObject.activeSelf && line.text == "");
 
             // Near the end the screen fades to black and the next track starts.
             Assert.True(Host.RunUntil(() => MainMenuManager.CurrentTrack == 1, 10));
@@ -155,8 +166,12 @@ namespace Game.Tests
             Assert.True(Tour.MyVideoPlayer.IsPlaying && wind.clip.name == "wind1");
             Host.Advance(1.1f);
             Assert.Equal("voice1", Tour.narrationAudioSource.clip.name);
+            Host.Advance(0.5f);
+            Assert.True(line.gameObject.activeInHierarchy && line.text == "Look 1");
 
             Tap();
+            Host.Click(GameObject.Find("Subs"));
+            Assert.False(line.gameObject.activeInHierarchy);
             Assert.True(Open && !Tour.narrationAudioSource.isPlaying && !wind.isPlaying);
             Assert.Equal("Harbour", GameObject.Find("Tour").GetComponent<Text>().text);
             Assert.Equal("Unit 1", GameObject.Find("Unit").GetComponent<Text>().text);
