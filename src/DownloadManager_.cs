@@ -401,6 +401,8 @@ public class DownloadManager_ : MonoBehaviour
 
     private IEnumerator DownloadToExtract(string URL)
     {
+        // DownloadFileHandler appends and no Range is sent, so a part left by a broken download goes first.
+        File.Delete(pathToSave);
         uwr = new UnityWebRequest(URL, UnityWebRequest.kHttpVerbGET);
         uwr.downloadHandler = new DownloadFileHandler(pathToSave, 4096, FileShare.ReadWrite);
         yield return uwr.SendWebRequest();
@@ -658,8 +660,7 @@ public class DownloadManager_ : MonoBehaviour
             yield return lzip.decompress_File(Application.persistentDataPath + "/Unit" +
                                               unitsForDownload[0] +
                                               "Chapter_" + chapterForExtraction[0] + ".zip",
-                Application.persistentDataPath + "/VR/Units/Unit_" +
-                unitsForDownload[0]);
+                Application.persistentDataPath + "/VR/Units/");
 
             pathToSave = Path.Combine(Application.persistentDataPath,
                 Path.GetFileName("Unit" + unitsForDownload[0] + "Chapter_" + chapterForExtraction[0] + ".zip"));

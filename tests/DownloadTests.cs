@@ -30,8 +30,8 @@ namespace Game.Tests
                 for (int c = 0; c < 3; c++)
                 {
                     using ZipArchive zip = ZipFile.Open(Path.Combine(units, Zip(u, c)), ZipArchiveMode.Create);
-                    using StreamWriter track = new StreamWriter(zip.CreateEntry("Unit" + u + "Chapter_" + c + "/track_0.mp4").Open());
-                    track.Write("tour " + u + " " + c + new string('.', 3000));
+                    using StreamWriter track = new StreamWriter(zip.CreateEntry("Unit" + u + "Chapter_" + c + "/track_0.mp4", CompressionLevel.NoCompression).Open());
+                    track.Write("tour " + u + " " + c + new string('.', 9000));
                 }
             }
             server = ContentServer.Server.Start(root, 0);
@@ -131,6 +131,7 @@ namespace Game.Tests
                 popup.chapterText = UI("PopupTour", downloads.downloadPopUp.transform, typeof(Text)).GetComponent<Text>();
                 popup.descriptionText = UI("PopupDescription", downloads.downloadPopUp.transform, typeof(Text)).GetComponent<Text>();
                 popup.myProgress = UI("PopupProgress", downloads.downloadPopUp.transform, typeof(Slider)).GetComponent<Slider>();
+                popup.percecntText = UI("PopupPercent", downloads.downloadPopUp.transform, typeof(Text)).GetComponent<Text>();
 
                 ChapterDownLoader chapter = downloads.downChapter_btn.GetComponent<ChapterDownLoader>();
                 Click(downloads.downChapter_btn).AddListener(downloads.DownSingleChapterActions);
@@ -178,10 +179,19 @@ namespace Game.Tests
             byte[] zip = File.ReadAllBytes(Path.Combine(root, "OculusVR/Units", Zip(1, 1)));
             File.WriteAllBytes(Persistent(Zip(1, 1)), zip[..(zip.Length / 2)]);
 
-            Press(downloads.downChapter_btn);
-            Assert.True(Host.RunUntil(() => Interactable(downloads.TravelBtn), 10));
-            Assert.Equal("Unit 2|Tour 2|Museum 1", string.Join("|", GameObject.Find("PopupUnit").GetComponent<Text>().text,
-                GameObject.Find("PopupTour").GetComponent<Text>().text, GameObject.Find("PopupDescription").GetComponent<Text>().text));
+            // The popup shows the rest of the archive coming, then closes.
+            DownloadPopPupManager popup = downloads.downloadPopUp.GetComponent<DownloadPopPupManager>();
+            float seen = 0;
+            string percent = "";
+            Host.Click(downloads.downChapter_btn);
+            Assert.True(Host.RunUntil(() =>
+            {
+                if (popup.myProgress.value > seen) (seen, percent) = (popup.myProgress.value, popup.percecntText.text);
+                return Interactable(downloads.TravelBtn);
+            }, 10));
+            Assert.True(seen > 0.5f && seen < 1 && percent == System.Math.Round(seen * 100) + "%");
+            Assert.False(downloads.downloadPopUp.activeSelf);
+            Assert.Equal("Unit 2|Tour 2|Museum 1", string.Join("|", popup.unitText.text, popup.chapterText.text, popup.descriptionText.text));
             Assert.StartsWith("tour 1 1..", File.ReadAllText(Persistent("VR/Units/Unit1Chapter_1/track_0.mp4")));
             Assert.False(File.Exists(Persistent(Zip(1, 1))));
             Assert.True(PlayerPrefsX.GetBool("Unit1Chapter_1"));
@@ -232,6 +242,8 @@ namespace Game.Tests
         public void DownloadAllChainsThroughEveryChapterOfEveryUnit()
         {
             Enter();
+            // An earlier download-all broke off in unit 1's first archive.
+            File.WriteAllBytes(Persistent(Zip(1, 0)), new byte[100]);
             Press(downloads.downUnitAll_btn);
             Assert.True(Host.RunUntil(() => downloads.unitsForDownload.Count == 0, 20));
             for (int u = 0; u < 2; u++)
@@ -243,7 +255,7 @@ namespace Game.Tests
                     Assert.False(File.Exists(Persistent(Zip(u, c))));
                 }
             }
-            Assert.True(Directory.Exists(Persistent("VR/Units/Unit_1")));
+            Assert.StartsWith("tour 1 0", File.ReadAllText(Persistent("VR/Units/Unit1Chapter_0/track_0.mp4")));
             Assert.False(downloads.downloadPopUp.activeSelf);
             Assert.True(Interactable(downloads.TravelBtn));
             Assert.Empty(Host.Errors);
@@ -268,6 +280,9 @@ namespace Game.Tests
             Assert.False(downloads.downloadPopUp.activeSelf);
             Assert.False(File.Exists(Persistent(Zip(0, 0))));
             Assert.False(PlayerPrefsX.GetBool("Unit0Chapter_0"));
+            downloads.noInternetPopUp.SetActive(false);
+            Press(downloads.downUnit_btn);
+            Assert.True(downloads.noInternetPopUp.activeSelf);
             Assert.Empty(Host.Errors);
         }
     }

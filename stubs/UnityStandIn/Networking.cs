@@ -1,6 +1,6 @@
 // Stand-in for Unity's UnityEngine.Networking web requests (not Unity's code): real HTTP through HttpClient. A request
-// runs to its end inside SendWebRequest, so its operation is done when the call returns and runs repeat frame for
-// frame; the body goes to the download handler in chunks of its buffer.
+// takes its response headers inside SendWebRequest; the body then goes to the download handler one full buffer a
+// frame, so runs repeat frame for frame and a script sees the download's progress.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -24,8 +24,14 @@ namespace UnityEngine.Networking
         public bool disposeDownloadHandlerOnDispose { get; set; } = true;
         public bool isDone { get; private set; }
 
-        /// <summary>0 before the request is sent, 1 once it is done.</summary>
-        public float downloadProgress => isDone ? 1 : 0;
+        HttpResponseMessage response;
+        Stream body;
+        long length;
+        long received;
+        UnityWebRequestAsyncOperation operation;
+
+        /// <summary>The part of the response body received so far; 1 once the request is done.</summary>
+        public float downloadProgress => isDone ? 1 : length > 0 ? (float)received / length : 0;
 
         public UnityWebRequest(string url, string method)
         {
@@ -40,7 +46,7 @@ namespace UnityEngine.Networking
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            var op = new UnityWebRequestAsyncOperation();
+            operation = new UnityWebRequestAsyncOperation();
             try
             {
                 var message = new HttpRequestMessage(new HttpMethod(method), url);
@@ -48,32 +54,54 @@ namespace UnityEngine.Networking
                 {
                     message.Headers.TryAddWithoutValidation(h.Key, h.Value);
                 }
-                using (HttpResponseMessage response = client.Send(message, HttpCompletionOption.ResponseHeadersRead))
+                response = client.Send(message, HttpCompletionOption.ResponseHeadersRead);
+                foreach (var h in response.Headers) responseHeaders[h.Key] = string.Join(", ", h.Value);
+                foreach (var h in response.Content.Headers) responseHeaders[h.Key] = string.Join(", ", h.Value);
+                if (downloadHandler != null)
                 {
-                    foreach (var h in response.Headers) responseHeaders[h.Key] = string.Join(", ", h.Value);
-                    foreach (var h in response.Content.Headers) responseHeaders[h.Key] = string.Join(", ", h.Value);
-                    if (downloadHandler != null)
-                    {
-                        using (Stream body = response.Content.ReadAsStream())
-                        {
-                            byte[] buffer = downloadHandler.Buffer;
-                            int n;
-                            while ((n = body.Read(buffer, 0, buffer.Length)) > 0)
-                            {
-                                downloadHandler.Receive(buffer, n);
-                            }
-                        }
-                        downloadHandler.Complete();
-                    }
+                    length = response.Content.Headers.ContentLength ?? 0;
+                    body = response.Content.ReadAsStream();
+                    Host.Schedule(Time.time, ReceiveBuffer);
+                    return operation;
                 }
             }
             catch (Exception ex) when (ex is HttpRequestException || ex is IOException || ex is OperationCanceledException)
             {
                 // A failed request ends without headers or body, as when the server can't be reached.
             }
+            Finish();
+            return operation;
+        }
+
+        /// <summary>Hands the next buffer of the body to the download handler; a part buffer is the body's end.</summary>
+        void ReceiveBuffer()
+        {
+            try
+            {
+                byte[] buffer = downloadHandler.Buffer;
+                int n = body.ReadAtLeast(buffer, buffer.Length, false);
+                if (n > 0) downloadHandler.Receive(buffer, n);
+                received += n;
+                if (n == buffer.Length)
+                {
+                    Host.Schedule(Time.time, ReceiveBuffer);
+                    return;
+                }
+                downloadHandler.Complete();
+            }
+            catch (Exception ex) when (ex is IOException || ex is OperationCanceledException)
+            {
+                // A broken body ends the request with what came.
+            }
+            Finish();
+        }
+
+        void Finish()
+        {
+            body?.Dispose();
+            response?.Dispose();
             isDone = true;
-            op.Complete();
-            return op;
+            operation.Complete();
         }
 
         public void Dispose()
