@@ -224,7 +224,7 @@ namespace UnityEngine
         /// Under a CanvasGroup that blocks no raycasts the object is not hit, and the press reaches nothing.</summary>
         public static void PointerDown(GameObject target, Vector2 position = default, int button = 0)
         {
-            if (!BlocksRaycasts(target)) target = null;
+            if (!CanvasGroup.Allows(target?.transform, g => g.blocksRaycasts)) target = null;
             if (PointerOver != target) PointerEnter(target, position);
             PointerEventData data = Pointer(target, position);
             data.button = (PointerEventData.InputButton)button;
@@ -239,20 +239,6 @@ namespace UnityEngine
             GameObject selectable = ExecuteEvents.GetEventHandler<ISelectHandler>(target);
             if (selectable != EventSystem.current.currentSelectedGameObject) EventSystem.current.SetSelectedGameObject(selectable, data);
             data.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(target);
-        }
-
-        /// <summary>False when a CanvasGroup above the object, up to one that ignores its parents, blocks no raycasts.</summary>
-        static bool BlocksRaycasts(GameObject target)
-        {
-            for (Transform t = target?.transform; t != null; t = t.parent)
-            {
-                foreach (CanvasGroup g in t.GetComponents<CanvasGroup>())
-                {
-                    if (g.enabled && !g.blocksRaycasts) return false;
-                    if (g.enabled && g.ignoreParentGroups) return true;
-                }
-            }
-            return true;
         }
 
         /// <summary>The release over the object: up to the pressed object, a drop and end of drag, and a click when

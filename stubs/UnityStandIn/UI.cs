@@ -19,6 +19,20 @@ namespace UnityEngine
         public bool interactable = true;
         public bool blocksRaycasts = true;
         public bool ignoreParentGroups;
+
+        /// <summary>False when an enabled group above the object, up to one that ignores its parents, has the flag off.</summary>
+        internal static bool Allows(Transform from, Func<CanvasGroup, bool> flag)
+        {
+            for (Transform t = from; t != null; t = t.parent)
+            {
+                foreach (CanvasGroup g in t.GetComponents<CanvasGroup>())
+                {
+                    if (g.enabled && !flag(g)) return false;
+                    if (g.enabled && g.ignoreParentGroups) return true;
+                }
+            }
+            return true;
+        }
     }
 }
 
@@ -101,16 +115,7 @@ namespace UnityEngine.UI
         /// <summary>Interactable, and no CanvasGroup above it turns interaction off.</summary>
         public virtual bool IsInteractable()
         {
-            if (!m_Interactable) return false;
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                foreach (CanvasGroup g in t.GetComponents<CanvasGroup>())
-                {
-                    if (g.enabled && !g.interactable) return false;
-                    if (g.enabled && g.ignoreParentGroups) return true;
-                }
-            }
-            return true;
+            return m_Interactable && CanvasGroup.Allows(transform, g => g.interactable);
         }
 
         public virtual void OnPointerDown(PointerEventData eventData) { }
