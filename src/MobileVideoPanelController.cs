@@ -176,6 +176,7 @@ public class MobileVideoPanelController : MonoBehaviour
     public void StartAudioFromDelay()
     {
         VideoManager.MyVars.narrationAudioSource.Play();
+        SubManager.MyVars.startNarration();
         VideoManager.MyVars.videoStartPlaying = true;
 
     }

@@ -225,8 +225,17 @@ namespace Game.Tests
         {
             Enter();
             Press(menu.MyUnitsBtns[1]);
-            Press(downloads.downUnit_btn);
-            Assert.True(Host.RunUntil(() => PlayerPrefsX.GetBool("Unit1"), 20));
+            Host.Click(downloads.downUnit_btn);
+            // The popup names each tour of the unit as its file comes.
+            DownloadPopPupManager popup = downloads.downloadPopUp.GetComponent<DownloadPopPupManager>();
+            var shown = new System.Collections.Generic.List<string>();
+            Assert.True(Host.RunUntil(() =>
+            {
+                string label = popup.unitText.text + "|" + popup.chapterText.text + "|" + popup.descriptionText.text;
+                if (downloads.downloadPopUp.activeSelf && !shown.Contains(label)) shown.Add(label);
+                return PlayerPrefsX.GetBool("Unit1");
+            }, 20));
+            Assert.Equal(new[] { "Unit 2|Tour 1|Harbour 1", "Unit 2|Tour 2|Museum 1", "Unit 2|Tour 3|Castle 1" }, shown.FindAll(l => l.StartsWith("Unit")));
             for (int c = 0; c < 3; c++)
             {
                 Assert.True(PlayerPrefsX.GetBool("Unit1Chapter_" + c));

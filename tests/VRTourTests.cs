@@ -270,6 +270,9 @@ namespace Game.Tests
             Assert.False(Tour.narrationAudioSource.isPlaying);
             Host.Advance(0.2f);
             Assert.True(Tour.narrationAudioSource.isPlaying);
+            // The subtitles start with it.
+            Host.Advance(0.6f);
+            Assert.Equal("Look 0", Tour.mySubText.text);
             Assert.Empty(Host.Errors);
         }
     }
