@@ -136,8 +136,8 @@ public class AddWords : MonoBehaviour {
         examplePopUp.GetComponentInChildren<examplePopup>().nextWord.onClick.AddListener(OnPopUpNextWordClick);
         examplePopUp.GetComponentInChildren<examplePopup>().previousWord.onClick.AddListener(OnPopUpPreviousWordClick);
 
-        // This runs after the load methods so AllWords.Count is known; a restored list keeps its
-        // saved length even if the XML entry count has changed.
+        // This runs after the load methods so AllWords.Count is known; a restored list is fitted to
+        // it when the XML entry count has changed.
         RestoreHasPlayedList();
         
     }
@@ -155,10 +155,10 @@ public class AddWords : MonoBehaviour {
             obj.name = LessonNumber + "W" + (a + 1);
 
             for (int i = 0; i < favouriteSave.favouriteList.Count; i++) {
-                // Favourites are matched on the raw English text plus the lesson ID, before any
-                // literal "\n" sequences are turned into line breaks.
+                // Favourites are matched on the displayed English text, with literal "\n" sequences
+                // turned into line breaks as they were saved, plus the lesson ID.
                 if (favouriteSave.favouriteList[i].EnglishWord ==
-                    CurrentLesson.SelectNodes("word")[a].SelectSingleNode("wordEnglish").InnerText &&
+                    CurrentLesson.SelectNodes("word")[a].SelectSingleNode("wordEnglish").InnerText.Replace("\\n", "\n") &&
                     favouriteSave.favouriteList[i].lesson == SaveLoadManager.Instance.lessonID) {
                     wordContainer.favourite.sprite = favouriteOn;
                     wordContainer.isFavourite = true;
@@ -216,7 +216,7 @@ public class AddWords : MonoBehaviour {
 
             for (int i = 0; i < favouriteSave.favouriteList.Count; i++) {
                 if (favouriteSave.favouriteList[i].EnglishWord ==
-                    CurrentLesson.SelectNodes("generalWord")[a].SelectSingleNode("generalWordEnglish").InnerText &&
+                    CurrentLesson.SelectNodes("generalWord")[a].SelectSingleNode("generalWordEnglish").InnerText.Replace("\\n", "\n") &&
                     favouriteSave.favouriteList[i].lesson == SaveLoadManager.Instance.lessonID) {
                     wordContainer.favourite.sprite = favouriteOn;
                     wordContainer.isFavourite = true;
@@ -270,7 +270,7 @@ public class AddWords : MonoBehaviour {
 
             for (int i = 0; i < favouriteSave.favouriteList.Count; i++) {
                 if (favouriteSave.favouriteList[i].EnglishWord ==
-                    CurrentLesson.SelectNodes("phrase")[a].SelectSingleNode("phraseEnglish").InnerText &&
+                    CurrentLesson.SelectNodes("phrase")[a].SelectSingleNode("phraseEnglish").InnerText.Replace("\\n", "\n") &&
                     favouriteSave.favouriteList[i].lesson == SaveLoadManager.Instance.lessonID) {
                     wordContainer.favourite.sprite = favouriteOn;
                     wordContainer.isFavourite = true;
@@ -581,8 +581,11 @@ public class AddWords : MonoBehaviour {
     }
 
     private void RestoreHasPlayedList() {
-        if (hasPlayedList.Count == 0) {
-            for (int i = 0; i < AllWords.Count; i++) {
+        if (hasPlayedList.Count > AllWords.Count) {
+            hasPlayedList.RemoveRange(AllWords.Count, hasPlayedList.Count - AllWords.Count);
+        }
+        if (hasPlayedList.Count < AllWords.Count) {
+            for (int i = hasPlayedList.Count; i < AllWords.Count; i++) {
                 hasPlayedList.Add(false);
             }
         }

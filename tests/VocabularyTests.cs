@@ -180,6 +180,31 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ALongerWordListKeepsTheSavedRowsAndAFavouriteWithALineBreak()
+        {
+            // The next visit reads a list with one more word, whose English holds the XML's "\n" marker.
+            string root = Application.persistentDataPath + "/longer";
+            System.IO.Directory.CreateDirectory(root + "/Assets");
+            System.IO.File.WriteAllText(root + "/Assets/tech3Vocabulary.xml", System.IO.File.ReadAllText(Application.dataPath + "/Assets/tech3Vocabulary.xml")
+                .Replace("<generalWord>", "<word><wordEnglish>computer\\nmouse</wordEnglish><wordGreek>ποντίκι</wordGreek><wordExample></wordExample><spellingTrapIndexes></spellingTrapIndexes></word><generalWord>"));
+            Host.Scenes["Vocabulary"] = () => { BuildScene(); Object.FindObjectOfType<AddWords>().wordlistXMLLoadPath = root; };
+            Open("L1");
+            Assert.Equal("computer\nmouse", Row("L1W4").wordEnglish.text);
+            Click("Phrases");
+            Host.Click(Row("L1P2").wordEnglish.gameObject);
+            Host.Advance(0.2f);
+            Assert.Empty(Host.Errors);
+
+            Click("Words");
+            Host.Click(Row("L1W4").exampleBtn.gameObject);
+            Click("PopupFavourite");
+            Open("L1");
+            Assert.True(Row("L1W4").isFavourite);
+            Assert.Equal("on", Row("L1W4").favourite.sprite.name);
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
         public void PlayAllPlaysEveryRowThroughTheGroupsScrollingAndCountsOneAttempt()
         {
             Click("PlayAll");
