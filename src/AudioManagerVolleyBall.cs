@@ -181,9 +181,8 @@ public class AudioManagerVolleyBall: MonoBehaviour {
 
     IEnumerator GoToStart()
     {
-        // Loads "Game_IceHockey" by name; that scene must be in the build settings or the load
-        // fails.
-        AsyncOperation async = SceneManager.LoadSceneAsync("Game_IceHockey");
+        // Loads the active scene, the volleyball game, again by name.
+        AsyncOperation async = SceneManager.LoadSceneAsync(SceneManager.GetActiveScene().name);
         yield return async;
         Debug.Log("Loading complete");
     }

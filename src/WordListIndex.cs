@@ -87,8 +87,8 @@ public class WordListIndex : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
     void PlayCurrentClickedWord()
     {
         GameObject currentLevelClips = AddWordsWordList.AddWordsWordListVars.audioClipsContainer;
-        // GetChild(0) throws if the container has no children, even though the result is unused.
-        Transform firstLevel = currentLevelClips.transform.GetChild(0);
+        // The first child is unused; a container with no children gives null.
+        Transform firstLevel = currentLevelClips.transform.childCount > 0 ? currentLevelClips.transform.GetChild(0) : null;
         // Clips are matched by child name against this object's name; with no match nothing plays.
         for (int i = 0; i < currentLevelClips.transform.childCount; i++)
         {

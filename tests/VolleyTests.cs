@@ -224,6 +224,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheAudioManagersRestartLoadsTheVolleyballSceneAgain()
+        {
+            Load(2);
+            Host.Build(() => new GameObject("Audio", typeof(AudioManagerVolleyBall)));
+            Object.FindObjectOfType<AudioManagerVolleyBall>().ReStart();
+            Host.Frame(2);
+            Assert.Equal("Volley", SceneManager.GetActiveScene().name);
+            Assert.True(Main.CanvasStart.activeSelf);
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
         public void AGameLeftInPlayComesBackWithItsPlayerAndTheQuestionsLeft()
         {
             Load(6);
