@@ -13,14 +13,15 @@ public class BoardController : MonoBehaviour
     void Start()
     {
 
-        // One child is the Canvas, so slots are one fewer than the children.
-        slots = new Slot[transform.childCount-1];//count holder its child
+        // A Canvas child, wherever it sits, is no slot, so slots are the other children in order.
+        slots = new Slot[transform.Find("Canvas") != null ? transform.childCount-1 : transform.childCount];//count holder its child
+        int slotIndex = 0;
 
         for (int i = 0; i < transform.childCount; i++)
         {
 
             if (transform.GetChild(i).gameObject.name != "Canvas")
-                slots[i] = transform.GetChild(i).GetComponent<Slot>();
+                slots[slotIndex++] = transform.GetChild(i).GetComponent<Slot>();
         }
         SetTileIds();
     }

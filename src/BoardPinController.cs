@@ -120,8 +120,9 @@ public class BoardPinController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The first leg goes to a point 0.1 lower in z. Trips home run at full speed; trips to a slot
-	/// use a quarter. With floatSmoothness 30: home is 12 units/s, slot is 3 then 1.875 units/s.
+	/// The first leg goes to a point 0.1 lower in z, the second to the target. Trips home run at full
+	/// speed; trips to a slot use a quarter. With floatSmoothness 30: home is 12 then 7.5 units/s,
+	/// slot is 3 then 1.875 units/s.
 	/// </summary>
 	IEnumerator ReturnToPos(Vector3 target)
 	{
@@ -145,7 +146,6 @@ public class BoardPinController : MonoBehaviour
 				AudioClipManager.MyVars.PlayASound (AudioClipManager.MyVars.DD_Release);
 
 			}
-			yield break;
 
 		}
 		while (transform.position != target)

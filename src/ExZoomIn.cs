@@ -105,6 +105,7 @@ public class ExZoomIn : MonoBehaviour
         EndEx.GetComponent<Button>().interactable = false;
         Award.SetActive(false);
         BadAward.SetActive(false);
+        StartCoroutine(ZoomInByRestartCO());
         StartCoroutine("ZoomIn"); //restart coroutine trigger
     }
 

@@ -102,10 +102,11 @@ public class GameControllerTiles : MonoBehaviour
         AudioClipManager.MyVars.PlayASound(AudioClipManager.MyVars.UIclick_);
 
         bool areAllCorrect = true;
+        correctTiles = 0;
         foreach (Transform tile in tiles)
         {
             bool correct = tile.GetComponent<TileController>().EvaluateTile();
-            // correctTiles accumulates across evaluations until Reset zeroes it.
+            // correctTiles counts the tiles correct in this evaluation only.
             if (correct)
                 correctTiles++;
             areAllCorrect &= correct;

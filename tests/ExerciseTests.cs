@@ -79,8 +79,10 @@ namespace Game.Tests
             string[] words = { "cat", "dog", "sun" };
             GameController game = null;
             GameObject[] cards = new GameObject[3], slots = new GameObject[3];
+            Animator puzzle = null;
             Host.Build(() =>
             {
+                puzzle = Add<Animator>("Puzzle");
                 game = Add<GameController>("Cards", Exercise());
                 game.words = words;
                 game.images = words.Select(w => new Texture2D(1, 1) { name = w }).ToArray();
@@ -112,9 +114,13 @@ namespace Game.Tests
             Assert.True(Shown(cards[0].transform, 1));
             Assert.True(Shown(cards[1].transform, 2) && Shown(cards[2].transform, 2));
             AssertSaved(1, 3, true);
+            puzzle.Play("Solved");
 
             Click(reset);
             Host.Advance(3);
+            // Try again sets the finished puzzle back to Idle and holds it there.
+            Assert.Equal("Idle", puzzle.CurrentState);
+            Assert.False(puzzle.enabled);
             Assert.True(cards[1].GetComponent<CardController>().IsInStartPosition());
             Assert.False(Shown(cards[1].transform, 2));
             Assert.Equal(SlotOf(0).x, cards[0].transform.position.x, 3);
@@ -170,6 +176,7 @@ namespace Game.Tests
             Host.Advance(3);
             Assert.Null(likePin.GetComponent<BoardPinController>().GetLastUsed());
             Assert.Equal(-2, likePin.transform.position.y, 3);
+            Assert.True(likePin.GetComponent<BoardPinController>().IsInStartPosition());
             Assert.Equal("like", likePin.transform.GetChild(0).GetChild(0).GetComponent<Text>().text);
             Assert.False(Shown(likePin.transform, 0, 2));
             Drag(itPin, slots[0].transform.position);
@@ -199,9 +206,10 @@ namespace Game.Tests
                 {
                     boards[b] = Box("Board" + b, game.transform, new Vector3(3 * b, 3, 4), new Vector3(2, 2, 1), "BoardSlot", typeof(BoardController));
                     boards[b].GetComponent<BoardController>().categoryId = b;
+                    // The first board's Canvas comes before its slots; the second board has none.
+                    if (b == 0) Go("Canvas", boards[b].transform);
                     Go("SlotA", boards[b].transform, typeof(Slot)).transform.localPosition = new Vector3(-0.5f, 0, -0.5f);
                     Go("SlotB", boards[b].transform, typeof(Slot)).transform.localPosition = new Vector3(0.5f, 0, -0.5f);
-                    Go("Canvas", boards[b].transform);
                 }
                 for (int i = 0; i < 4; i++)
                 {
