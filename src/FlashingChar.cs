@@ -65,11 +65,13 @@ public class FlashingChar : MonoBehaviour
         if (HealthPlayerScript.Health > 0f)
         {
             DmgDeal = true;
-            // Resetting flashingFor here lets the running coroutine keep flashing while the player
-            // stays in the zone.
+            // Once FlashObject has run its flashTime, it starts afresh (one run at a time) while the
+            // player stays in the zone.
             if (flashingFor >= flashTime)
             {
                 flashingFor = 0;
+                StopAllCoroutines();
+                StartCoroutine(FlashObject());
             }
         } else
         {

@@ -245,6 +245,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ADamageZoneKeepsFlashingTheCharacterWhileHeStaysInIt()
+        {
+            Renderer body = null;
+            Host.Build(() =>
+            {
+                GameObject player = Box("Player", null, Vector3.zero, Vector3.one, "Default", typeof(Rigidbody), typeof(CharacterHealth), typeof(Animator));
+                player.GetComponent<Rigidbody>().isKinematic = true;
+                body = Add<MeshRenderer>("Body", player.transform);
+                Go("HealthBar_", null, typeof(HealthBar));
+                var zone = Box("Spikes", null, Vector3.zero, Vector3.one * 2, "Default", typeof(FlashingChar)).GetComponent<FlashingChar>();
+                zone.GetComponent<Collider>().isTrigger = true;
+                zone.Target = player;
+                zone.DamageEffe = Go("Sparks", zone.transform, typeof(ParticleSystem));
+            });
+            // Past flashTime (4 s) the body still turns red and back.
+            Host.Advance(5);
+            var seen = new System.Collections.Generic.HashSet<bool>();
+            for (int i = 0; i < 30; i++, Host.Frame()) seen.Add(body.material.color == Color.red);
+            Assert.Equal(2, seen.Count);
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
         public void TheLastLevelCompletedLoadsTheEndAndTheMapStartsOverAtLevelOne()
         {
             // A later visit to the map opens at the saved level, the seventh.
