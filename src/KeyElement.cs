@@ -86,9 +86,9 @@ public class KeyElement : MonoBehaviour
             }
 
             // Count - 3 acts as minus two under the Count - 1 modulo, filling the face two steps
-            // behind; it keeps the index non-negative when currentShowingTextID reaches zero.
+            // behind; Count - 2 steps the ID back by one the same way, so neither goes below zero.
             string tmpText = GetComponentInParent<Lock>().GenerateKeyElementText(GetComponentInParent<Lock>().keyElementsList.IndexOf(this), GetComponentInParent<Lock>().splittedPhraseList[(currentShowingTextID + GetComponentInParent<Lock>().splittedPhraseList.Count - 3) % (GetComponentInParent<Lock>().splittedPhraseList.Count - 1)]);
-            currentShowingTextID--;
+            currentShowingTextID = (currentShowingTextID + GetComponentInParent<Lock>().splittedPhraseList.Count - 2) % (GetComponentInParent<Lock>().splittedPhraseList.Count - 1);
             if (currentRotationState - 1 >= 0)
             {
                 textArray[currentRotationState - 1].text = tmpText;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -174,7 +175,7 @@ public class Lock : MonoBehaviour
     /// <summary>
     /// Shuffles every entry except the last (Fisher-Yates), then reshuffles whenever the order is
     /// unchanged, so two or more different words come out in another order. A single word, or
-    /// words that are all the same, cannot change order and would never return.
+    /// words that are all the same, cannot change order and are left as they are.
     /// </summary>
     private void ShuffleSplitedPhrase()
     {
@@ -204,7 +205,7 @@ public class Lock : MonoBehaviour
             }
 
         }
-        if (stillTheSame)
+        if (stillTheSame && originalList.Take(originalList.Count - 1).Distinct().Count() > 1)
         {
             ShuffleSplitedPhrase();
         }

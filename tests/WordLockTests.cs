@@ -105,6 +105,10 @@ namespace Game.Tests
             Lock birds = MakeLock("Birds", null, "birds|can|fly|!");
             birds.gameObject.SetActive(true);
             Assert.Equal("Birds fly can!", birds.createdPhraseSoFar);
+            // One word to shuffle: it cannot move, and the lock is built all the same.
+            Lock cat = MakeLock("Cat", null, "the|cat|.");
+            cat.gameObject.SetActive(true);
+            Assert.Equal("The cat.", cat.createdPhraseSoFar);
 
             TurnTo(first, 1, "cat");
             TurnTo(first, 2, "sat");
@@ -123,6 +127,10 @@ namespace Game.Tests
             Turn(1, 1);
             Assert.NotEqual(before, second.createdPhraseSoFar);
             Assert.Equal(before.Split(' ')[2], second.createdPhraseSoFar.Split(' ')[2]);
+            // Three turns more back bring the dial's three words round to the same one.
+            string back = second.createdPhraseSoFar;
+            for (int i = 0; i < 3; i++) Turn(1, 1);
+            Assert.Equal(back, second.createdPhraseSoFar);
             Click(container.checkBtn);
             Assert.Equal("1/2", container.scoreText.text);
             Assert.True(Mark(1, 2));
