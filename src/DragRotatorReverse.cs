@@ -13,6 +13,7 @@ public class DragRotatorReverse : MonoBehaviour
     float m_rollDeg;
 
     float m_pitchVel;
+    float m_pitchVelY;
     float m_rollVel;
 
     Vector3 m_prevPos;
@@ -60,7 +61,7 @@ public class DragRotatorReverse : MonoBehaviour
         // Simulate attempts to go back to the neutral rotation.
         m_pitchDegX = Mathf.SmoothDamp(m_pitchDegX, 0f, ref m_pitchVel, m_info.m_PitchInfo.m_RestSeconds * 0.1f);
         // Smoothing time is a tenth of RestSeconds: 2 s settles in about 0.2 s.
-        m_pitchDegY = Mathf.SmoothDamp(m_pitchDegY, 0f, ref m_pitchVel, m_info.m_PitchInfo.m_RestSeconds * 0.1f);
+        m_pitchDegY = Mathf.SmoothDamp(m_pitchDegY, 0f, ref m_pitchVelY, m_info.m_PitchInfo.m_RestSeconds * 0.1f);
         m_rollDeg = Mathf.SmoothDamp(m_rollDeg, 0f, ref m_rollVel, m_info.m_RollInfo.m_RestSeconds * 0.1f);
 
         // Can you feel it?  Feel the gravity...
@@ -94,6 +95,7 @@ public class DragRotatorReverse : MonoBehaviour
         m_pitchDegX = 0f;
         m_pitchDegY = 0f;
         m_pitchVel = 0f;
+        m_pitchVelY = 0f;
     }
 
     void ResetNoRot()
@@ -104,6 +106,7 @@ public class DragRotatorReverse : MonoBehaviour
         m_pitchDegX = 0f;
         m_pitchDegY = 0f;
         m_pitchVel = 0f;
+        m_pitchVelY = 0f;
     }
 }
 
