@@ -130,10 +130,10 @@ public class MobileVideoPanelController : MonoBehaviour
 
         // Time is divided by 1000 to compare with waitTime. E.g. Time 3000 and waitTime 5 start
         // narration after 2 s.
-        if (MyVideoPlayer.Time / 1000 < VideoManager.MyVars.ScriptableData[MainMenuManager.CurrentTrack].waitTime)//if the user pressed facke space
+        if (MyVideoPlayer.Time / 1000 < VideoManager.MyVars.MyCurrentData.waitTime)//if the user pressed facke space
         {
 
-            float MyTime2 = VideoManager.MyVars.ScriptableData[MainMenuManager.CurrentTrack].waitTime - (MyVideoPlayer.Time / 1000);
+            float MyTime2 = VideoManager.MyVars.MyCurrentData.waitTime - (MyVideoPlayer.Time / 1000);
             VideoManager.MyVars.narrationStarted = true;
             
             Invoke("StartAudioFromDelay", MyTime2);
@@ -258,7 +258,7 @@ public class MobileVideoPanelController : MonoBehaviour
         videoPlayerPanel.transform.parent = videoParent.transform;
         videoPlayerPanel.GetComponent<RectTransform>().localPosition = new Vector3(0f, 3f, 0);
         videoPlayerPanel.SetActive(false);
-        TouchPhaseGyroScope.MyVars.PlayerT.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+        TouchPhaseGyroScope.MyVars.PlayerT.transform.localRotation = Quaternion.identity;
         resetAll = false;
     }
 

@@ -37,6 +37,7 @@ public class VideoManager : MonoBehaviour
 
     public GameObject reticlePointer;
 
+    Tween fadeTween;
 
 
     void Start()
@@ -200,11 +201,12 @@ public class VideoManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Resets the flags that Update checks, so a stopped video cannot trigger another fade to
-    /// black.
+    /// Resets the flags that Update checks and cancels the pending narration, so a stopped video
+    /// cannot trigger another fade to black.
     /// </summary>
     public void InitVideoScene()
     {
+        CancelInvoke();
         narrationAudioSource.Stop();
 
         for (int i = 0; i < specialSounds.Length; i++)
@@ -272,7 +274,7 @@ public class VideoManager : MonoBehaviour
         FadeOutAudioVolume();
         CanvasFade.gameObject.SetActive(true);
         CanvasFade.GetComponent<CanvasGroup>().alpha = 0f;
-        CanvasFade.GetComponent<CanvasGroup>().DOFade(1f, 2f).OnComplete(CompleteDFade);
+        fadeTween = CanvasFade.GetComponent<CanvasGroup>().DOFade(1f, 2f).OnComplete(CompleteDFade);
     }
 
     public void CompleteDFade()
@@ -286,8 +288,10 @@ public class VideoManager : MonoBehaviour
     public void ChangeTrack()
     {
         print("change track pressed");
+        // A fade still running would end on its own and change the track a second time.
+        fadeTween?.Kill();
         CanvasFade.gameObject.SetActive(true);
-        CanvasFade.GetComponent<CanvasGroup>().DOFade(1f, 2f).OnComplete(CompleteDchangeTrackFade);
+        fadeTween = CanvasFade.GetComponent<CanvasGroup>().DOFade(1f, 2f).OnComplete(CompleteDchangeTrackFade);
     }
 
     public void CompleteDchangeTrackFade()
@@ -319,6 +323,7 @@ public class VideoManager : MonoBehaviour
     /// </summary>
     public void ChangeChapter(int ChapterNum)
     {
+        fadeTween?.Kill();
         MainMenuManager.CurrentChapter = ChapterNum;
         MainMenuManager.CurrentTrack = 0;
 

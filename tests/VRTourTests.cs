@@ -245,6 +245,22 @@ namespace Game.Tests
             Host.Advance(1);
             Assert.Equal(345, rig.eulerAngles.y, 0);
             Assert.Equal(0, rig.eulerAngles.x, 3);
+            // The reset button turns the view straight ahead again.
+            MobileVideoPanelController.MyVars.ResetCameraAndPanelPos();
+            Assert.Equal(0, Quaternion.Angle(Quaternion.identity, rig.rotation), 3);
+        }
+
+        [Fact]
+        public void AChapterPickedDuringTheEndFadeStartsAtItsFirstTrack()
+        {
+            Host.Click(GameObject.Find("Phone"));
+            Assert.True(Host.RunUntil(() => Tour != null && Tour.startfadeOut, 10));
+            Tap();
+            Host.Click(GameObject.Find("Chapter0"));
+            Host.Advance(3);
+            Assert.Equal(0, MainMenuManager.CurrentTrack);
+            Assert.EndsWith("track_0.mp4", Tour.MyVideoPlayer.Path);
+            Assert.Empty(Host.Errors);
         }
 
         [Fact]
