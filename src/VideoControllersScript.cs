@@ -111,8 +111,11 @@ public class VideoControllersScript : MonoBehaviour
 
 
         // Stops the old highlight blink and time counter before new ones start, so two thumbnails
-        // never blink at once.
+        // never blink at once; a stereoscopic switch stopped with them gives its button and
+        // projector back.
         StopAllCoroutines();
+        StereoscopicBtn.interactable = true;
+        myVideoPlayerProjector.color = new Color32(255, 255, 255, 255);
         if (SetThumbs.Instance.downloadedVideos.Count != 0)
         {
             // Recorded before the highlight starts so the next call can reset this thumbnail's
@@ -291,8 +294,10 @@ public class VideoControllersScript : MonoBehaviour
         myVideoPlayer.GetComponent<UniversalMediaPlayer>().Pause();
         IsPaused = true;
         // Stops the time counter and the highlight blink, so the current thumbnail keeps its last
-        // color.
+        // color; a stereoscopic switch stopped with them gives its button and projector back.
         StopAllCoroutines();
+        StereoscopicBtn.interactable = true;
+        myVideoPlayerProjector.color = new Color32(255, 255, 255, 255);
         playBtn.gameObject.SetActive(true);
         pauseBtn.gameObject.SetActive(false);
     }

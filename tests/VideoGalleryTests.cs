@@ -131,6 +131,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PauseOrNextDuringTheStereoscopicSwitchKeepsThePictureAndTheButton()
+        {
+            Build("A1/Video1", "A1/SVideo1", "A3/Video3");
+            Color32 white = new Color32(255, 255, 255, 255);
+            Host.Click(stereo);
+            Host.Click(controls.pauseBtn.gameObject);
+            Host.Advance(1);
+            Assert.Equal(white, (Color32)controls.myVideoPlayerProjector.color);
+            Assert.True(controls.StereoscopicBtn.interactable);
+            Host.Click(stereo);
+            Host.Click(next);
+            Host.Advance(1);
+            Assert.Equal(white, (Color32)controls.myVideoPlayerProjector.color);
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
         public void WithNoVideoPresentNothingPlaysAndTheOptionalButtonsHide()
         {
             Build();
