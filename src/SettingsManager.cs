@@ -298,8 +298,7 @@ public class SettingsManager : MonoBehaviour
 
         if (QualityInt == 0)
         {
-            // Presets 0 and 1 turn off post-processing; preset 2 leaves its enabled state
-            // unchanged.
+            // Presets 0 and 1 turn off post-processing; preset 2 turns it back on.
             MyMainCamera.GetComponent<PostProcessLayer>().enabled = false;
             MyMainCamera.GetComponent<PostProcessVolume>().enabled = false;
             if (EffeQualityObjects.Length != 0)
@@ -320,6 +319,8 @@ public class SettingsManager : MonoBehaviour
         }
         else if (QualityInt == 2)
         {
+            MyMainCamera.GetComponent<PostProcessLayer>().enabled = true;
+            MyMainCamera.GetComponent<PostProcessVolume>().enabled = true;
             // At preset 2 the extra effect object is enabled only when no ExManager exists or its
             // ExMode is off.
             if (ExManager.MyVars == null || (ExManager.MyVars != null && ExManager.MyVars.ExMode == false))

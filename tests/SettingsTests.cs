@@ -90,6 +90,7 @@ namespace Game.Tests
 
             Click(S.QualityOptions[2]);
             Assert.True(S.EffeQualityObjects[0].activeSelf);
+            Assert.True(layer.enabled && S.MyMainCamera.GetComponent<PostProcessVolume>().enabled);
             Assert.Equal(2, PlayerPrefs.GetInt("QualityInt"));
             Assert.Equal(2, QualitySettings.GetQualityLevel());
 
