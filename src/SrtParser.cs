@@ -29,9 +29,8 @@ public class SRTParser
 			return;
 		}
 			
-		// Lines split only on "\r\n"; a file with bare "\n" endings arrives as one line and yields
-		// no blocks.
-		var lines = textAsset.text.Split(new[] { "\r\n" }, StringSplitOptions.None);
+		// Lines split on "\r\n" or a bare "\n", so files saved with either ending yield blocks.
+		var lines = textAsset.text.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
 
 		var state = eReadState.Index;
 		_subtitles = new List<SubtitleBlock>();

@@ -16,7 +16,7 @@ namespace Game.Tests
         GameObject slider, stereo, screen, topBar, play, pause, stop;
 
         /// <summary>The lesson video scene: the 6 s video with subtitles at 0.5-2 s and 3-5 s, and its stereo copy.</summary>
-        void Build(string stereoscopicPath)
+        void Build(string stereoscopicPath, string lineEnd = "\r\n")
         {
             string root = Path.Combine(Application.persistentDataPath, "content");
             Directory.CreateDirectory(Path.Combine(root, "A1"));
@@ -38,7 +38,7 @@ namespace Game.Tests
                 screen.GetComponent<BarController>().topBar = topBar;
                 subs = UI("Subs", canvas, typeof(Text)).GetComponent<Text>();
                 var displayer = UI("Subtitles", canvas, typeof(SubtitleDisplayer), typeof(startSubs)).GetComponent<SubtitleDisplayer>();
-                displayer.Subtitle = new TextAsset(File.ReadAllText(Path.Combine(Application.dataPath, "Resources", "subs", "Video", "A-1.txt")));
+                displayer.Subtitle = new TextAsset(File.ReadAllText(Path.Combine(Application.dataPath, "Resources", "subs", "Video", "A-1.txt")).Replace("\r\n", lineEnd));
                 displayer.subsText = subs;
                 displayer.myVideoPlayerPlugin = player.gameObject;
 
@@ -116,7 +116,8 @@ namespace Game.Tests
         [Fact]
         public void PauseHoldsTheTimeStopRewindsAndPlayResumesTheSubtitles()
         {
-            Build("");
+            // Subtitles saved with plain line feeds.
+            Build("", "\n");
             Assert.False(stereo.activeSelf);
             Host.Advance(1);
             Host.Click(pause);
