@@ -74,6 +74,11 @@ namespace Game.Tests
             Assert.Equal("", Shown());
             At(0.75f);
             Assert.Equal("The cat", Shown());
+            List<UIVertex> mesh = Host.Mesh(Text);
+            float left = mesh.Take(6).Min(v => v.position.x), right = mesh.Take(6).Max(v => v.position.x);
+            float full = mesh.TakeLast(6).Max(v => v.position.x) - mesh.TakeLast(6).Min(v => v.position.x);
+            Assert.InRange(right - left, 0.95f * full, 0.99f * full);
+            Assert.Equal(full / 2, (left + right) / 2, 3);
             At(1.85f);
             Assert.Equal("The cat sat. The do", Shown());
 
@@ -108,6 +113,21 @@ namespace Game.Tests
             Assert.Equal("<color=#FF0000FF>Run. R</color>un.", Text.text);
             At(2.5f);
             Assert.Equal("<color=#FF0000FF>Run. Run.</color>", Text.text);
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
+        public void PartialAppearingEndsOnSuffixSeparatorsAndShowsTheTextAfterTheLast()
+        {
+            Load("Who ran?! The cat. The dog", "Who ran?!", "The cat.", "The dog");
+            GameObject.Find("Synchronizer").GetComponent<TextMeshPartialAppearingEffect>().Separators = new[] { ".", "!", "?!" };
+            Click("Partial");
+            Assert.Equal("Who ran?!", Text.text);
+            At(1.85f);
+            Assert.Equal("The cat.", Text.text);
+            At(2.9f);
+            Assert.Equal("The dog", Text.text);
+            Assert.Equal("The", Shown());
             Assert.Empty(Host.Errors);
         }
     }

@@ -72,9 +72,9 @@ namespace TextEffects
 		protected override UIVertex ProcessVertexEffect(UIVertex vertex, int vertexIndex, float charProgress)
 		{
 			var center = verticesCenter[vertexIndex / 6];
-			// Shifts each vertex by center * (1 - ScaleRatio) * (1 - charProgress); e.g.
-			// ScaleRatio 0.95 at progress 0 moves it by 5% of the centre, at 1 by nothing.
-			var newPositoin = verticesStart[vertexIndex] + center - (center * ScaleRatio + center * charProgress * (1 - ScaleRatio));
+			// Scales each vertex about the centre by ScaleRatio + charProgress * (1 - ScaleRatio); e.g.
+			// ScaleRatio 0.95 at progress 0 gives 95% of the size, at 1 the full size.
+			var newPositoin = center + (verticesStart[vertexIndex] - center) * (ScaleRatio + charProgress * (1 - ScaleRatio));
 			vertex.position = newPositoin;
 			vertex.color = startColor;
 

@@ -22,9 +22,9 @@ namespace TextEffects
 
 		public override void OnTimingMoving(Timing timing, float progress)
 		{
-			// Finds the first copy of the timing text only, then adds the spoken share of its
-			// length.
-			int index = TextSynchronizer.Phrases.Text.IndexOf(timing.Text) + (int)(progress * timing.Text.Length);
+			// Finds the timing text from the char progress, so the spoken copy is found when the
+			// text appears more than once, then adds the spoken share of its length.
+			int index = TextSynchronizer.Phrases.Text.IndexOf(timing.Text, TextSynchronizer.GetCharProgress()) + (int)(progress * timing.Text.Length);
 
 			TextEffect.OnCharProgress(index + CharIndexOffset);
 		}

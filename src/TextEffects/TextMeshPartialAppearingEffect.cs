@@ -50,8 +50,7 @@ namespace TextEffects
 
 		private void DivideTextForParts()
 		{
-			// Index 0 starts the first part; each separator adds the index just past it. Text
-			// after the last separator forms no part.
+			// Index 0 starts the first part; each separator adds the index just past it.
 			var indexes = new List<int>() { 0 };
 
 			foreach (string separator in Separators)
@@ -62,12 +61,16 @@ namespace TextEffects
 				{
 					lastStep = TextSynchronizer.Phrases.Text.IndexOf(separator, lastStep, System.StringComparison.Ordinal);
 
-					// The Contains check skips positions already found, and the search then
-					// continues from the end of the separator.
-					if (lastStep != -1 && !indexes.Contains(lastStep + separator.Length))
+					// The search continues from the end of the separator, and the Contains check
+					// skips positions already found.
+					if (lastStep != -1)
 					{
 						lastStep = lastStep + separator.Length;
-						indexes.Add(lastStep);
+
+						if (!indexes.Contains(lastStep))
+						{
+							indexes.Add(lastStep);
+						}
 					}
 
 				} while (lastStep != -1);
@@ -77,24 +80,30 @@ namespace TextEffects
 
 			var trimChars = Trim.ToCharArray();
 
+			// Text after the last separator forms the last part, unless it holds only trim characters.
+			if (TextSynchronizer.Phrases.Text.Substring(indexes[indexes.Count - 1]).Trim(trimChars).Length > 0)
+			{
+				indexes.Add(TextSynchronizer.Phrases.Text.Length);
+			}
+
 			for (int i = 0; i < indexes.Count - 1; i++)
 			{
 				string text = TextSynchronizer.Phrases.Text.Substring(indexes[i], indexes[i + 1] - indexes[i]);
 
 				string newStart = text.TrimStart(trimChars);
 
-				// Trimming moves the bound by the length of the whole Trim string, not by the
-				// count of removed characters; e.g. Trim " " moves it by 1.
+				// Trimming moves the bound by the count of removed characters; e.g. two leading
+				// spaces move it by 2.
 				if (text != newStart)
 				{
-					indexes[i] = indexes[i] + trimChars.Length;
+					indexes[i] = indexes[i] + text.Length - newStart.Length;
 				}
 
 				string newEnd = text.TrimEnd(trimChars);
 
 				if (text != newEnd)
 				{
-					indexes[i + 1] = indexes[i + 1] - trimChars.Length;
+					indexes[i + 1] = indexes[i + 1] - (text.Length - newEnd.Length);
 				}
 
 				text = TextSynchronizer.Phrases.Text.Substring(indexes[i], indexes[i + 1] - indexes[i]);
