@@ -87,6 +87,7 @@ namespace Game.Tests
         [Fact]
         public void MenuVRLoadsTheLoadingSceneFirstAndTheNextLoadUnloadsBoth()
         {
+            Directory.CreateDirectory(loader.pathToLoadFrom + "Assets/bookmenu");
             loader.loadScene("MenuVR", "Assets/bookmenu");
             Host.Advance(2);
             Assert.Equal("Main Loading MenuVR", Loaded());
@@ -95,6 +96,33 @@ namespace Game.Tests
             loader.loadScene("WordSearch", loader.LessonBundlePath);
             Host.Advance(2);
             Assert.Equal("Main WordSearch", Loaded());
+
+            // A load that keeps the open scenes, then one that unloads every one of them.
+            loader.loadScene("MenuVR", "Assets/bookmenu");
+            Host.Advance(2);
+            loader.loadScene("LessonMenu", loader.LessonBundlePath, false);
+            Host.Advance(2);
+            Assert.Equal("Main Loading MenuVR LessonMenu", Loaded());
+            loader.loadScene("WordSearch", loader.LessonBundlePath);
+            Host.Advance(2);
+            Assert.Equal("Main WordSearch", Loaded());
+        }
+
+        [Fact]
+        public void AMissingBundleKeepsTheSceneAndClearsTheFader()
+        {
+            loader.loadScene("LessonMenu", loader.LessonBundlePath);
+            Host.Advance(2);
+            loader.StartCoroutine(loader.loadAssetAsync("AudioClipsContainer", "Lesson6/missing"));
+            Host.Advance(2);
+            Assert.Null(Object.FindObjectOfType<FaderCanvas>());
+            Assert.Empty(Host.Errors);
+
+            loader.loadScene("WordSearch", "Lesson6/missing");
+            Host.Advance(2);
+            Assert.Equal("Main LessonMenu", Loaded());
+            Assert.Null(Object.FindObjectOfType<FaderCanvas>());
+            Assert.Empty(Host.Errors);
         }
 
         [Fact]

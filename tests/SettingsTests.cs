@@ -11,7 +11,9 @@ namespace Game.Tests
     {
         public SettingsTests()
         {
-            CreateManagers();
+            // The lesson bundle that quitting goes back to.
+            CreateManagers().pathToLoadFrom = Application.persistentDataPath + "/";
+            System.IO.Directory.CreateDirectory(Application.persistentDataPath + "/Lesson6/lesson6");
             SettingsManager.Slider01_bool = SettingsManager.Slider02_bool = SettingsManager.Slider03_bool = false;
             Host.Scenes["Settings"] = () => Settings(Sounds(null).transform, MainCamera(null));
             Host.Scenes["LessonMenu"] = () => new GameObject("LessonMenu");

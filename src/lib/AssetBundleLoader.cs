@@ -71,9 +71,10 @@ namespace lib
                 yield return null;
             }
 
-            if (bundleRequest == null)
+            if (bundleRequest.assetBundle == null)
             {
                 Debug.Log("Failed to load AssetBundle!");
+                yield return masterCanvas.GetComponent<FaderCanvas>().FadeOut();
                 yield break;
             }
             if (unload)
@@ -81,7 +82,7 @@ namespace lib
                 activeScene = sceneName;
                 yield return SceneManager.UnloadSceneAsync(SceneManager.GetActiveScene());
 
-                for (int i = 1; i < SceneManager.sceneCount; i++)
+                for (int i = SceneManager.sceneCount - 1; i >= 1; i--)
                 {
                     yield return SceneManager.UnloadSceneAsync(SceneManager.GetSceneAt(i));
 
@@ -171,9 +172,10 @@ namespace lib
                 yield return null;
             }
 
-            if (bundleRequest == null)
+            if (bundleRequest.assetBundle == null)
             {
                 Debug.Log("Failed to load AssetBundle!");
+                yield return emptyCanvas.GetComponent<FaderCanvas>().FadeOut();
                 yield break;
             }
             //The assetName is case sensitive. So use the Editor to copy
