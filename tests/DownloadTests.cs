@@ -3,6 +3,8 @@ using System.IO.Compression;
 using DownloadableContent;
 using lib;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.Extensions.Logging;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -268,6 +270,37 @@ namespace Game.Tests
             Assert.False(downloads.downloadPopUp.activeSelf);
             Assert.True(Interactable(downloads.TravelBtn));
             Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
+        public void AFileAskedForInVainShowsTheNoInternetPopupAndTheNextClickDownloads()
+        {
+            Enter();
+            // A server that answers without the file's length, then nothing listening there at all.
+            var builder = WebApplication.CreateBuilder();
+            builder.Logging.ClearProviders();
+            builder.WebHost.UseUrls("http://127.0.0.1:0");
+            WebApplication bare = builder.Build();
+            bare.Run(context => { context.Response.Headers.ETag = "\"tour\""; return System.Threading.Tasks.Task.CompletedTask; });
+            bare.StartAsync().Wait();
+            string good = DBConnectionManager.Instance.remoteURL, bad = ContentServer.Server.BaseUrl(bare) + "platform_OS/";
+            for (int attempt = 0; attempt < 2; attempt++)
+            {
+                Press(menu.MyTourBtnsText[attempt + 1].gameObject);
+                DBConnectionManager.Instance.remoteURL = bad;
+                Press(downloads.downChapter_btn);
+                Assert.True(downloads.noInternetPopUp.activeSelf);
+                Assert.Empty(Host.Errors);
+                downloads.noInternetPopUp.SetActive(false);
+                bare.StopAsync().Wait();
+            }
+            DBConnectionManager.Instance.remoteURL = good;
+            Press(menu.MyTourBtnsText[0].gameObject);
+            Host.Click(downloads.downChapter_btn);
+            Assert.True(Host.RunUntil(() => Interactable(downloads.TravelBtn), 10));
+            Assert.StartsWith("tour 0 0", File.ReadAllText(Persistent("VR/Units/Unit0Chapter_0/track_0.mp4")));
+            Assert.Empty(Host.Errors);
+            bare.DisposeAsync().AsTask().Wait();
         }
 
         [Fact]

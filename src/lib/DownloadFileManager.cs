@@ -129,7 +129,7 @@ namespace lib
         {
             isBusy = true;
             int i = 0;
-            while (i < files.Count)
+            while (isBusy && i < files.Count)
             {
 
                 currentDLC = files[i];
@@ -155,10 +155,18 @@ namespace lib
             request = new UnityWebRequest(URL, UnityWebRequest.kHttpVerbHEAD);
             request.SendWebRequest();
 
-            while (string.IsNullOrEmpty(request.GetResponseHeader("ETag")) &&
+            while (!request.isDone && string.IsNullOrEmpty(request.GetResponseHeader("ETag")) &&
                 string.IsNullOrEmpty(request.GetResponseHeader("Content-Length")))
             {
                 yield return null;
+            }
+
+            if (string.IsNullOrEmpty(request.GetResponseHeader("Content-Length")))
+            {
+                request.Dispose();
+                isBusy = false;
+                EventManager.Instance.Dispatch(connectionFailedEvent);
+                yield break;
             }
 
             currentDLC.remoteFileSize = long.Parse(request.GetResponseHeader("Content-Length"));
@@ -184,6 +192,11 @@ namespace lib
 
         IEnumerator downloadFileAsync()
         {
+            if (currentDLC.localFileSize > currentDLC.remoteFileSize)
+            {
+                File.Delete(filePath);
+                currentDLC.localFileSize = 0;
+            }
             request = new UnityWebRequest(URL, UnityWebRequest.kHttpVerbGET);
             request.downloadHandler = new DownloadFileHandler(filePath, 4096, FileShare.ReadWrite);
             request.disposeDownloadHandlerOnDispose = true;
