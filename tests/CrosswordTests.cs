@@ -82,6 +82,7 @@ namespace Game.Tests
 
             Click("Num 2");
             Assert.Equal((0f, 1f), (Alpha("Clue 1"), Alpha("Clue 2")));
+            Assert.False(Find("Clue 1").GetComponent<CanvasGroup>().blocksRaycasts);
             Assert.Equal("R0 1", Selected.name);
             Type("axe");
             Assert.Equal("AXE", Text("R0 1") + Text("R1 1") + Text("R2 1"));

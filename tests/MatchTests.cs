@@ -114,11 +114,21 @@ namespace Game.Tests
         {
             Host.Scenes["Match"] = BuildMatch;
             LoadMatch();
+            // A turning cover turns back from where the hover left it, and is face-on again once taken back.
+            GameObject.Find("P1").GetComponent<Single>().rotateEffect = true;
+            Transform cover = GameObject.Find("P1").transform.GetChild(1);
+            Host.PointerEnter(GameObject.Find("P1"));
+            Host.Advance(0.5f);
+            Host.PointerExit();
+            Host.Advance(0.1f);
+            Assert.InRange(cover.eulerAngles.y, 30f, 80f);
+            Host.Advance(0.5f);
             Click("P1");
             Click("P2", 1);
             Assert.Equal("Layout", GameObject.Find("P2").transform.parent.name);
             Click("P1");
             Assert.Equal("Layout", GameObject.Find("P1").transform.parent.name);
+            Assert.Equal(0f, cover.eulerAngles.y, 1);
             Click("S3");
             Click("P3", 2);
             Assert.Equal("S3", Content.GetChild(0).GetChild(1).name);
@@ -163,19 +173,19 @@ namespace Game.Tests
             Click("B1", 2);
             Assert.Equal("W1", GameObject.Find("B1").transform.parent.GetChild(0).name);
 
-            // The next bubble has popped; the front wing is used, so it shakes and stays free.
-            Click("B2", 1);
-            Assert.Equal("Bubbles", Parent("B2"));
-            TurnWheel(120);
-            Click("B2", 2);
-            Assert.Equal("W3", GameObject.Find("B2").transform.parent.GetChild(0).name);
+            // The next bubble (B3 on the seeded draw) has popped; the front wing is used, so it shakes and stays free.
+            Click("B3", 1);
+            Assert.Equal("Bubbles", Parent("B3"));
+            TurnWheel(240);
+            Click("B3", 2);
+            Assert.Equal("W2", GameObject.Find("B3").transform.parent.GetChild(0).name);
 
             Click("CheckButton", 1);
             Assert.Equal("1 / 3", Score);
-            Assert.Equal("Wheel", Parent("W3"));
-            Assert.Equal("Bubbles", Parent("B2"));
-            Assert.Null(GameObject.Find("B2"));
-            Assert.False(GameObject.Find("W3").GetComponent<Wing>().paired);
+            Assert.Equal("Wheel", Parent("W2"));
+            Assert.Equal("Bubbles", Parent("B3"));
+            Assert.Null(GameObject.Find("B3"));
+            Assert.False(GameObject.Find("W2").GetComponent<Wing>().paired);
 
             Click("Restart", 1);
             Assert.Equal("0 / 3", Score);

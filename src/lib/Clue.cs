@@ -30,6 +30,7 @@ namespace lib
 		void SetClue(NumClickEvent e)
 		{
 			gameObject.GetComponent<CanvasGroup>().alpha = 0f;
+			gameObject.GetComponent<CanvasGroup>().blocksRaycasts = false;
 			gameObject.transform.localScale = new Vector3(1, 1, 1);
 
 			// Shows only the clue whose number text matches the clicked number; -100 hides them

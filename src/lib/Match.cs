@@ -243,6 +243,9 @@ namespace lib
 					if (e.target.GetComponent<Single>().alphaEffect) {
 						e.target.transform.GetChild (1).GetComponent<CanvasGroup> ().alpha = 1;
 					}
+					if (e.target.GetComponent<Single>().rotateEffect) {
+						e.target.transform.GetChild (1).transform.eulerAngles = Vector3.zero;
+					}
 					return;
 				} else {
 					// Only a primary and a non-primary single can be paired; two of the same kind
@@ -291,7 +294,7 @@ namespace lib
 				target.transform.GetChild (1).GetComponent<CanvasGroup> ().alpha = 0;
 			}
 			if (target.GetComponent<Single>().rotateEffect) {
-				target.transform.GetChild (1).transform.eulerAngles = new Vector3 (target.transform.GetChild (1).rotation.x, 90f, target.transform.GetChild (1).rotation.z);
+				target.transform.GetChild (1).transform.eulerAngles = new Vector3 (target.transform.GetChild (1).eulerAngles.x, 90f, target.transform.GetChild (1).eulerAngles.z);
 			}
 		}
 

@@ -82,9 +82,8 @@ namespace lib
 
 		private IEnumerator DelayBubble(GameObject bubble) {
 			yield return new WaitForSeconds(0.7f);
-			// The upper bound is exclusive, so the last entry of ActivityObjects is never picked
-			// here.
-			int random = Random.Range (0, ActivityObjects.Count - 1);
+			// The upper bound is exclusive, so any remaining bubble can be picked.
+			int random = Random.Range (0, ActivityObjects.Count);
 			ActivityObjects [random].GetComponent<Bubble> ().TweenBubble (ActivityObjects [random]);
 		}
 

@@ -93,7 +93,7 @@ namespace lib {
 
 		public void RotateAroundEffect(int to) {
 			iTween.ValueTo (gameObject, iTween.Hash (
-				"from", transform.GetChild(1).transform.rotation.y,
+				"from", transform.GetChild(1).transform.eulerAngles.y,
 				"to", to,
 				"time", effectDuration,
 				"onUpdateTarget", gameObject,
@@ -109,7 +109,7 @@ namespace lib {
 		}
 
 		void onTweenRotateUpdate(float value) {
-			transform.GetChild (1).transform.eulerAngles = new Vector3(transform.GetChild(1).transform.rotation.x, value, transform.GetChild(1).transform.rotation.z);
+			transform.GetChild (1).transform.eulerAngles = new Vector3(transform.GetChild(1).transform.eulerAngles.x, value, transform.GetChild(1).transform.eulerAngles.z);
 		}
 
 		public void OnPointerExit(PointerEventData eventData)
