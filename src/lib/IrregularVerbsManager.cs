@@ -90,6 +90,13 @@ namespace lib
             // the pronunciation.
             if (soundObjectsList[index].GetComponent<Type>().text.text == "read" && soundObjectsList[index].transform.GetChild(2).name == "Infinitive")
                 soundObject = GameObject.Find("READ_I");
+            // A word whose clip is not loaded (yet) is skipped, and the sequence goes on.
+            if (soundObject == null)
+            {
+                CancelInvoke();
+                PlayNextSoundInList();
+                return;
+            }
 
             audio.clip = soundObject.GetComponent<AudioSource>().clip;
             audio.Stop();           

@@ -14,9 +14,8 @@ namespace lib {
 
 		private void OnEnable() {
 			EventManager.Instance.AddListener<AddToEvent> (addedToContainer);
-			// The child that holds the pairs is scaled each time the tray is enabled, so repeated
-			// enables compound: 0.7 then 0.49.
-			transform.GetChild(0).GetChild(0).transform.localScale *= pairScale;
+			// The child that holds the pairs is set to pairScale each time the tray is enabled.
+			transform.GetChild(0).GetChild(0).transform.localScale = new Vector3(pairScale, pairScale, pairScale);
 				
 		}
 

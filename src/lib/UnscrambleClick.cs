@@ -21,11 +21,12 @@ namespace lib
 				List<string> wordsPerList = new List<string>(sentence.Split(new string[] {"|"}, StringSplitOptions.None));
 
 
-				foreach(string st in wordsPerList)
+				for(int i = 0; i < wordsPerList.Count; i++)
 				{
-					// The last piece is found by comparing text, not position, so a word equal to
-					// the final piece is treated as the label too and gets no tile.
-					if(st != wordsPerList[wordsPerList.Count - 1])
+					string st = wordsPerList[i];
+					// The last piece is found by position, so a word equal to the final piece
+					// still gets its tile.
+					if(i != wordsPerList.Count - 1)
 					{
 						GameObject word = Instantiate(wordPrefab);
 
@@ -35,7 +36,7 @@ namespace lib
 						// lowercased, so its capital letter gives no hint while shuffled.
 						if(!Data.nonCapitalized.Contains(Data.listOfSentences.IndexOf(sentence)))
 						{
-							if(st == wordsPerList[0])
+							if(i == 0)
 							{
 								word.transform.GetChild(0).GetComponent<Text>().text = word.transform.GetChild(0).GetComponent<Text>().text.LowercaseFirst();
 							}
