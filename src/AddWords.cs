@@ -584,10 +584,8 @@ public class AddWords : MonoBehaviour {
         if (hasPlayedList.Count > AllWords.Count) {
             hasPlayedList.RemoveRange(AllWords.Count, hasPlayedList.Count - AllWords.Count);
         }
-        if (hasPlayedList.Count < AllWords.Count) {
-            for (int i = hasPlayedList.Count; i < AllWords.Count; i++) {
-                hasPlayedList.Add(false);
-            }
+        for (int i = hasPlayedList.Count; i < AllWords.Count; i++) {
+            hasPlayedList.Add(false);
         }
     }
 
