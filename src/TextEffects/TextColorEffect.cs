@@ -7,7 +7,7 @@ namespace TextEffects
 		public Color32 Normal;
 		public Color32 Highlighted;
 
-		private string hightlightColor;
+		private string highlightColor;
 
 		/// <summary>
 		/// Starts with an empty coloured span before the text, so nothing is highlighted yet.
@@ -16,9 +16,9 @@ namespace TextEffects
 		{
 			base.Init(textSynchronizer);
 
-			hightlightColor = ColorToHex(Highlighted);
+			highlightColor = ColorToHex(Highlighted);
 
-			codeStart = StartCode + hightlightColor + CloseCode;
+			codeStart = StartCode + highlightColor + CloseCode;
 			codeStartLength = codeStart.Length;
 
 			SetText(codeStart + EndCode + TextSynchronizer.Phrases.Text);
