@@ -74,8 +74,7 @@ namespace TextEffects
 			var center = verticesCenter[vertexIndex / 6];
 			// Scales each vertex about the centre by ScaleRatio + charProgress * (1 - ScaleRatio); e.g.
 			// ScaleRatio 0.95 at progress 0 gives 95% of the size, at 1 the full size.
-			var newPositoin = center + (verticesStart[vertexIndex] - center) * (ScaleRatio + charProgress * (1 - ScaleRatio));
-			vertex.position = newPositoin;
+			vertex.position = center + (verticesStart[vertexIndex] - center) * (ScaleRatio + charProgress * (1 - ScaleRatio));
 			vertex.color = startColor;
 
 			float progress = UseMask ? charProgress : 1;
