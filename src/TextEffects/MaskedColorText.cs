@@ -46,7 +46,7 @@ namespace TextEffects
 					byte r = (byte)Random.Range(100, 255);
 					byte g = (byte)Random.Range(100, 255);
 					byte b = (byte)Random.Range(100, 255);
-					byte a = (byte)255;
+					byte a = 255;
 
 					Color32 color = new Color32(r, g, b, a);
 
