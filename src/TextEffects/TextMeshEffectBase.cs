@@ -48,9 +48,9 @@ namespace TextEffects
 			}
 
 			// With fillInstantly every character is drawn at full progress.
-			int charsCount = fillInstantly ? vertices.Count / 6 : charsProgress.Count;
+			int revealedCharsCount = fillInstantly ? vertices.Count / 6 : charsProgress.Count;
 
-			for (int i = 0; i < charsCount; i++)
+			for (int i = 0; i < revealedCharsCount; i++)
 			{
 				int verticesStartIndex = i * 6;
 				float charProgress = fillInstantly ? 1 : charsProgress[i];
