@@ -120,8 +120,7 @@ namespace TextEffects
 
 		public override void OnTimingMoving(Timing timing, float progress)
 		{
-			int index = TextSynchronizer.GetCharProgress();
-			int textIndex = TextSynchronizer.Phrases.Text.IndexOf(timing.Text, index) + (int)(progress * timing.Text.Length);
+			int textIndex = TextSynchronizer.Phrases.Text.IndexOf(timing.Text, TextSynchronizer.GetCharProgress()) + (int)(progress * timing.Text.Length);
 
 			// Moving past the current part's EndIndex switches to the next part and resets the
 			// effect for its text.
