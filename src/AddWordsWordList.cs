@@ -132,7 +132,7 @@ public class AddWordsWordList : MonoBehaviour
             for (int k = j; k < CurrentLesson.SelectNodes("word").Count; k++)
             {
                 // Entries start hidden; only the filter methods activate them.
-                GameObject prefabs20 = (GameObject)Instantiate(WordIndexPrefab, transform);
+                GameObject prefabs20 = Instantiate(WordIndexPrefab, transform);
                 prefabs20.SetActive(false);
                 WordListIndex prefabs20_script = prefabs20.GetComponent<WordListIndex>();
                 // For example, the second word of "L3" is named "L3W2".
@@ -169,7 +169,7 @@ public class AddWordsWordList : MonoBehaviour
             // words.
             for (int l = 0; l < CurrentLesson.SelectNodes("generalWord").Count; l++)
             {
-                GameObject prefabs20 = (GameObject)Instantiate(WordIndexPrefab, transform);
+                GameObject prefabs20 = Instantiate(WordIndexPrefab, transform);
                 prefabs20.SetActive(false);
                 WordListIndex prefabs20_script = prefabs20.GetComponent<WordListIndex>();
                 prefabs20.name = CurrentLesson.Name + "GW" + (l + 1);
@@ -207,7 +207,7 @@ public class AddWordsWordList : MonoBehaviour
             // Phrases are kept only in ListOfPhrases, apart from the words.
             for (int l = 0; l < CurrentLesson.SelectNodes("phrase").Count; l++)
             {
-                GameObject prefabs20 = (GameObject)Instantiate(WordIndexPrefab, transform);
+                GameObject prefabs20 = Instantiate(WordIndexPrefab, transform);
                 prefabs20.SetActive(false);
                 WordListIndex prefabs20_script = prefabs20.GetComponent<WordListIndex>();
                 prefabs20.name = CurrentLesson.Name + "P" + (l + 1);

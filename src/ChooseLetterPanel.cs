@@ -14,7 +14,7 @@ public class ChooseLetterPanel : MonoBehaviour
         {
             for (char current = 'A'; current <= 'Z'; current++)
             {
-                GameObject button = (GameObject)Instantiate(ChooseLetterButton, transform);
+                GameObject button = Instantiate(ChooseLetterButton, transform);
                 button.GetComponentInChildren<Text>().text = current + char.ToLower(current).ToString();
                 button.name = current.ToString();
             }
@@ -28,7 +28,7 @@ public class ChooseLetterPanel : MonoBehaviour
             {
                 if (current != 'ς')
                 {
-                    GameObject button = (GameObject)Instantiate(ChooseLetterButton, transform);
+                    GameObject button = Instantiate(ChooseLetterButton, transform);
                     button.GetComponentInChildren<Text>().text = char.ToUpper(current) + current.ToString();
                     button.name = current.ToString().ToUpper();
                 }
