@@ -132,108 +132,108 @@ public class AddWordsWordList : MonoBehaviour
             for (int k = j; k < CurrentLesson.SelectNodes("word").Count; k++)
             {
                 // Entries start hidden; only the filter methods activate them.
-                GameObject prefabs20 = Instantiate(WordIndexPrefab, transform);
-                prefabs20.SetActive(false);
-                WordListIndex prefabs20_script = prefabs20.GetComponent<WordListIndex>();
+                GameObject entry = Instantiate(WordIndexPrefab, transform);
+                entry.SetActive(false);
+                WordListIndex entryScript = entry.GetComponent<WordListIndex>();
                 // For example, the second word of "L3" is named "L3W2".
-                prefabs20.name = CurrentLesson.Name + "W" + (k + 1);
+                entry.name = CurrentLesson.Name + "W" + (k + 1);
                 for (int h = 0; h < favouriteSave.favouriteList.Count; h++)
                 {
                     // Matches a saved favourite by unescaped English text and lesson name. A
                     // duplicate save record would add this entry to ListOfFavourites twice.
                     if (favouriteSave.favouriteList[h].EnglishWord == CurrentLesson.SelectNodes("word")[k].SelectSingleNode("wordEnglish").InnerText.Replace("\\n", "\n") && favouriteSave.favouriteList[h].lesson == CurrentLesson.Name)
                     {
-                        prefabs20_script.favourite.sprite = favouriteOn;
-                        prefabs20_script.isFavourite = true;
-                        ListOfFavourites.Add(prefabs20);
+                        entryScript.favourite.sprite = favouriteOn;
+                        entryScript.isFavourite = true;
+                        ListOfFavourites.Add(entry);
                     }
                 }
-                prefabs20_script.English = (CurrentLesson.SelectNodes("word")[k].SelectSingleNode("wordEnglish").InnerText).Replace("\\n", "\n");
-                prefabs20_script.Greek = (CurrentLesson.SelectNodes("word")[k].SelectSingleNode("wordGreek").InnerText).Replace("\\n", "\n");
-                prefabs20_script.example = (CurrentLesson.SelectNodes("word")[k].SelectSingleNode("wordExample").InnerText).Replace("\\n", "\n");
+                entryScript.English = (CurrentLesson.SelectNodes("word")[k].SelectSingleNode("wordEnglish").InnerText).Replace("\\n", "\n");
+                entryScript.Greek = (CurrentLesson.SelectNodes("word")[k].SelectSingleNode("wordGreek").InnerText).Replace("\\n", "\n");
+                entryScript.example = (CurrentLesson.SelectNodes("word")[k].SelectSingleNode("wordExample").InnerText).Replace("\\n", "\n");
                 // "L12" shows as "12"; any other lesson name is shown whole.
                 if (CurrentLesson.Name[0] == 'L')
                 {
-                    prefabs20.GetComponent<WordListIndex>().lessonNumber.text = CurrentLesson.Name.Substring(1, (CurrentLesson.Name.Length) - 1);
+                    entry.GetComponent<WordListIndex>().lessonNumber.text = CurrentLesson.Name.Substring(1, (CurrentLesson.Name.Length) - 1);
                 }
                 else//ct loipon
                 {
-                    prefabs20.GetComponent<WordListIndex>().lessonNumber.text = CurrentLesson.Name.Substring(0, (CurrentLesson.Name.Length));
+                    entry.GetComponent<WordListIndex>().lessonNumber.text = CurrentLesson.Name.Substring(0, (CurrentLesson.Name.Length));
                 }
-                prefabs20.GetComponent<WordListIndex>().lessonNumberString = CurrentLesson.Name;
-                WordListContent.Add(prefabs20);
-                ListOfWords.Add(prefabs20);
+                entry.GetComponent<WordListIndex>().lessonNumberString = CurrentLesson.Name;
+                WordListContent.Add(entry);
+                ListOfWords.Add(entry);
             }
 
             // General words go into ListOfWords, so the words view lists them with the lesson
             // words.
             for (int l = 0; l < CurrentLesson.SelectNodes("generalWord").Count; l++)
             {
-                GameObject prefabs20 = Instantiate(WordIndexPrefab, transform);
-                prefabs20.SetActive(false);
-                WordListIndex prefabs20_script = prefabs20.GetComponent<WordListIndex>();
-                prefabs20.name = CurrentLesson.Name + "GW" + (l + 1);
+                GameObject entry = Instantiate(WordIndexPrefab, transform);
+                entry.SetActive(false);
+                WordListIndex entryScript = entry.GetComponent<WordListIndex>();
+                entry.name = CurrentLesson.Name + "GW" + (l + 1);
                 for (int h = 0; h < favouriteSave.favouriteList.Count; h++)
                 {
                     if (favouriteSave.favouriteList[h].EnglishWord == CurrentLesson.SelectNodes("generalWord")[l].SelectSingleNode("generalWordEnglish").InnerText.Replace("\\n", "\n") && favouriteSave.favouriteList[h].lesson == CurrentLesson.Name)
                     {
-                        prefabs20_script.favourite.sprite = favouriteOn;
-                        prefabs20_script.isFavourite = true;
-                        ListOfFavourites.Add(prefabs20);
+                        entryScript.favourite.sprite = favouriteOn;
+                        entryScript.isFavourite = true;
+                        ListOfFavourites.Add(entry);
                     }
                 }
-                prefabs20_script.English = (CurrentLesson.SelectNodes("generalWord")[l].SelectSingleNode("generalWordEnglish").InnerText).Replace("\\n", "\n");
-                prefabs20_script.Greek = (CurrentLesson.SelectNodes("generalWord")[l].SelectSingleNode("generalWordGreek").InnerText).Replace("\\n", "\n");
-                prefabs20_script.example = (CurrentLesson.SelectNodes("generalWord")[l].SelectSingleNode("generalWordExample").InnerText).Replace("\\n", "\n");
+                entryScript.English = (CurrentLesson.SelectNodes("generalWord")[l].SelectSingleNode("generalWordEnglish").InnerText).Replace("\\n", "\n");
+                entryScript.Greek = (CurrentLesson.SelectNodes("generalWord")[l].SelectSingleNode("generalWordGreek").InnerText).Replace("\\n", "\n");
+                entryScript.example = (CurrentLesson.SelectNodes("generalWord")[l].SelectSingleNode("generalWordExample").InnerText).Replace("\\n", "\n");
                 if (CurrentLesson.Name[0] == 'L')
                 {
-                    prefabs20.GetComponent<WordListIndex>().lessonNumber.text = CurrentLesson.Name.Substring(1, (CurrentLesson.Name.Length) - 1);
+                    entry.GetComponent<WordListIndex>().lessonNumber.text = CurrentLesson.Name.Substring(1, (CurrentLesson.Name.Length) - 1);
                 }
                 else//ct loipon
                 {
-                    prefabs20.GetComponent<WordListIndex>().lessonNumber.text = CurrentLesson.Name.Substring(0, (CurrentLesson.Name.Length));
+                    entry.GetComponent<WordListIndex>().lessonNumber.text = CurrentLesson.Name.Substring(0, (CurrentLesson.Name.Length));
                 }
-                prefabs20.GetComponent<WordListIndex>().lessonNumberString = CurrentLesson.Name;
+                entry.GetComponent<WordListIndex>().lessonNumberString = CurrentLesson.Name;
                 // Overrides the label for names starting with 'C': "CT3" shows "GT3". The name
                 // needs at least two characters.
                 if (CurrentLesson.Name[0] == 'C')
                 {
-                    prefabs20.GetComponent<WordListIndex>().lessonNumber.text = "GT" + CurrentLesson.Name.Substring(2, (CurrentLesson.Name.Length) - 2);
+                    entry.GetComponent<WordListIndex>().lessonNumber.text = "GT" + CurrentLesson.Name.Substring(2, (CurrentLesson.Name.Length) - 2);
                 }
-                WordListContent.Add(prefabs20);
-                ListOfWords.Add(prefabs20);
+                WordListContent.Add(entry);
+                ListOfWords.Add(entry);
             }
 
             // Phrases are kept only in ListOfPhrases, apart from the words.
             for (int l = 0; l < CurrentLesson.SelectNodes("phrase").Count; l++)
             {
-                GameObject prefabs20 = Instantiate(WordIndexPrefab, transform);
-                prefabs20.SetActive(false);
-                WordListIndex prefabs20_script = prefabs20.GetComponent<WordListIndex>();
-                prefabs20.name = CurrentLesson.Name + "P" + (l + 1);
+                GameObject entry = Instantiate(WordIndexPrefab, transform);
+                entry.SetActive(false);
+                WordListIndex entryScript = entry.GetComponent<WordListIndex>();
+                entry.name = CurrentLesson.Name + "P" + (l + 1);
                 for (int h = 0; h < favouriteSave.favouriteList.Count; h++)
                 {
                     if (favouriteSave.favouriteList[h].EnglishWord == CurrentLesson.SelectNodes("phrase")[l].SelectSingleNode("phraseEnglish").InnerText.Replace("\\n", "\n") && favouriteSave.favouriteList[h].lesson == CurrentLesson.Name)
                     {
-                        prefabs20_script.favourite.sprite = favouriteOn;
-                        prefabs20_script.isFavourite = true;
-                        ListOfFavourites.Add(prefabs20);
+                        entryScript.favourite.sprite = favouriteOn;
+                        entryScript.isFavourite = true;
+                        ListOfFavourites.Add(entry);
                     }
                 }
-                prefabs20_script.English = (CurrentLesson.SelectNodes("phrase")[l].SelectSingleNode("phraseEnglish").InnerText).Replace("\\n", "\n");
-                prefabs20_script.Greek = (CurrentLesson.SelectNodes("phrase")[l].SelectSingleNode("phraseGreek").InnerText).Replace("\\n", "\n");
-                prefabs20_script.example = (CurrentLesson.SelectNodes("phrase")[l].SelectSingleNode("phraseExample").InnerText).Replace("\\n", "\n");
+                entryScript.English = (CurrentLesson.SelectNodes("phrase")[l].SelectSingleNode("phraseEnglish").InnerText).Replace("\\n", "\n");
+                entryScript.Greek = (CurrentLesson.SelectNodes("phrase")[l].SelectSingleNode("phraseGreek").InnerText).Replace("\\n", "\n");
+                entryScript.example = (CurrentLesson.SelectNodes("phrase")[l].SelectSingleNode("phraseExample").InnerText).Replace("\\n", "\n");
                 if (CurrentLesson.Name[0] == 'L')
                 {
-                    prefabs20.GetComponent<WordListIndex>().lessonNumber.text = CurrentLesson.Name.Substring(1, (CurrentLesson.Name.Length) - 1);
+                    entry.GetComponent<WordListIndex>().lessonNumber.text = CurrentLesson.Name.Substring(1, (CurrentLesson.Name.Length) - 1);
                 }
                 else//ct loipon
                 {
-                    prefabs20.GetComponent<WordListIndex>().lessonNumber.text = CurrentLesson.Name.Substring(0, (CurrentLesson.Name.Length));
+                    entry.GetComponent<WordListIndex>().lessonNumber.text = CurrentLesson.Name.Substring(0, (CurrentLesson.Name.Length));
                 }
-                prefabs20.GetComponent<WordListIndex>().lessonNumberString = CurrentLesson.Name;
-                WordListContent.Add(prefabs20);
-                ListOfPhrases.Add(prefabs20);
+                entry.GetComponent<WordListIndex>().lessonNumberString = CurrentLesson.Name;
+                WordListContent.Add(entry);
+                ListOfPhrases.Add(entry);
             }
         }
         SortList();
