@@ -182,8 +182,7 @@ public class AudioManagerVolleyBall: MonoBehaviour {
     IEnumerator GoToStart()
     {
         // Loads the active scene, the volleyball game, again by name.
-        AsyncOperation async = SceneManager.LoadSceneAsync(SceneManager.GetActiveScene().name);
-        yield return async;
+        yield return SceneManager.LoadSceneAsync(SceneManager.GetActiveScene().name);
         Debug.Log("Loading complete");
     }
 }

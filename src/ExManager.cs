@@ -147,8 +147,7 @@ public class ExManager : MonoBehaviour
         yield return new WaitForEndOfFrame();
         // Fill is the button's distance past the bar's start as a fraction of the bar width. For
         // example, a button at x 300 and a bar at x -200 with width 1000 give 0.5.
-        float ratio = ((Mathf.Abs(checkpointBtnsList[CurrentEx].transform.localPosition.x) - progressBar.transform.localPosition.x) / progressBar.GetComponent<RectTransform>().rect.width);
-        progressBar.fillAmount = ratio;
+        progressBar.fillAmount = (Mathf.Abs(checkpointBtnsList[CurrentEx].transform.localPosition.x) - progressBar.transform.localPosition.x) / progressBar.GetComponent<RectTransform>().rect.width;
     }
 
     /// <summary>
