@@ -525,8 +525,8 @@ public class GameControllerTargets : MonoBehaviour
         for (int k = 0; k < a.Length * 2; k++)
         {
             // The upper bound is lowered by 0.001 so the cast never reaches a.Length.
-            int i = (int)UnityEngine.Random.Range(0, (float)a.Length - 0.001f);
-            int j = (int)UnityEngine.Random.Range(0, (float)a.Length - 0.001f);
+            int i = (int)UnityEngine.Random.Range(0, a.Length - 0.001f);
+            int j = (int)UnityEngine.Random.Range(0, a.Length - 0.001f);
             if (i != j)
             {
                 a[i] = a[i] + a[j];

@@ -65,8 +65,8 @@ public class GameControllerTiles : MonoBehaviour
         // Random swaps, 2*length of them; swapping via sums needs a != b, which the check ensures.
         for (int i = 0; i < transpose.Length * 2; i++)
         {
-            a = (int)UnityEngine.Random.Range(0, (float)words.Length - 0.001f); //the max is lowered by 0.001 so the cast never reaches words.Length
-            b = (int)UnityEngine.Random.Range(0, (float)words.Length - 0.001f);
+            a = (int)UnityEngine.Random.Range(0, words.Length - 0.001f); //the max is lowered by 0.001 so the cast never reaches words.Length
+            b = (int)UnityEngine.Random.Range(0, words.Length - 0.001f);
              if (a != b)
             {
                 transpose[a] = transpose[a] + transpose[b];
