@@ -45,7 +45,7 @@ public class Gun : MonoBehaviour
     public Button Reload;
     public GameObject ReloadAnim;
 
-    bool taped;
+    bool tapped;
     float timeSinceTouch;
 
     float velocity;
@@ -73,11 +73,11 @@ public class Gun : MonoBehaviour
     {
         return IsPointerOverUIElement(GetEventSystemRaycastResults());
     }
-    public static bool IsPointerOverUIElement(List<RaycastResult> eventSystemRaysastResults)
+    public static bool IsPointerOverUIElement(List<RaycastResult> eventSystemRaycastResults)
     {
-        for (int index = 0; index < eventSystemRaysastResults.Count; index++)
+        for (int index = 0; index < eventSystemRaycastResults.Count; index++)
         {
-            if (eventSystemRaysastResults[index].gameObject.layer == LayerMask.NameToLayer("UI"))
+            if (eventSystemRaycastResults[index].gameObject.layer == LayerMask.NameToLayer("UI"))
                 return true;
         }
         return false;
@@ -90,9 +90,9 @@ public class Gun : MonoBehaviour
         PointerEventData eventData = new PointerEventData(EventSystem.current);
         eventData.position = Input.GetTouch(0).position;
 
-        List<RaycastResult> raysastResults = new List<RaycastResult>();
-        EventSystem.current.RaycastAll(eventData, raysastResults);
-        return raysastResults;
+        List<RaycastResult> raycastResults = new List<RaycastResult>();
+        EventSystem.current.RaycastAll(eventData, raycastResults);
+        return raycastResults;
     }
 
     private void Awake()
@@ -133,7 +133,7 @@ public class Gun : MonoBehaviour
         if (Input.GetTouch(0).phase == TouchPhase.Began)
         {
             timeSinceTouch = 0f;
-            taped = true;
+            tapped = true;
         }
         if(Input.touchCount > 1)
         {
@@ -144,7 +144,7 @@ public class Gun : MonoBehaviour
         if (Input.GetTouch(0).phase == TouchPhase.Moved)
         {
             ray = rayCamera.ScreenPointToRay(Input.GetTouch(0).position);
-            taped = false;
+            tapped = false;
         }
         else
         {
@@ -152,7 +152,7 @@ public class Gun : MonoBehaviour
             {
                 // Fires only on a short tap: released within 0.2 s without moving, the fire
                 // interval elapsed, not over UI, and shooting enabled.
-                if (!IsPointerOverUIElement() && timeSinceFire >= fireRate && taped && timeSinceTouch <= .2f && canShoot)
+                if (!IsPointerOverUIElement() && timeSinceFire >= fireRate && tapped && timeSinceTouch <= .2f && canShoot)
                 {
                     if (PlayerCollectablesInventory.MyVars.AmmoCollectable > 0)
                     {
