@@ -243,9 +243,9 @@ public class MobileVideoPanelController : MonoBehaviour
             {
                 float DeltaTime = Input.GetTouch(0).deltaTime;
 
-                float DeltaPositionLenght = Input.GetTouch(0).deltaPosition.magnitude;
+                float DeltaPositionLength = Input.GetTouch(0).deltaPosition.magnitude;
 
-                if (DeltaTime > 0 && DeltaTime < MaxTimeWait && DeltaPositionLenght < VariancePosition)
+                if (DeltaTime > 0 && DeltaTime < MaxTimeWait && DeltaPositionLength < VariancePosition)
                 {
                     result = true;
                 }
@@ -263,7 +263,7 @@ public class MobileVideoPanelController : MonoBehaviour
     }
 
     private Vector2 startPos;
-    private Vector2 endtPos;
+    private Vector2 endPos;
     public Vector2 direction;
 
     public string message;
@@ -319,7 +319,7 @@ public class MobileVideoPanelController : MonoBehaviour
 
                     case TouchPhase.Ended:
                         message = "Ending ";
-                        endtPos = touch.position;
+                        endPos = touch.position;
                         // The panel opens only on a short tap and after HidePanel's 0.5 s lockout.
                         if (pressCounter < 50 && canOpenPanel == true)
                         {
