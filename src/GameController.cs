@@ -107,11 +107,11 @@ public class GameController : MonoBehaviour
 		correct = true;
 		for(int i=0; i<cards.childCount; i++)
 		{
-			bool auxCArd = cards.GetChild (i).GetComponent<CardController> ().EvaluateCard ();
-			if (auxCArd) {
+			bool cardCorrect = cards.GetChild (i).GetComponent<CardController> ().EvaluateCard ();
+			if (cardCorrect) {
 				Exscore += 1;
 			}
-			correct &= auxCArd;
+			correct &= cardCorrect;
 		}
 		
 		GetComponentInParent<ExZoomIn> ().ExScore = Exscore;
@@ -138,10 +138,10 @@ public class GameController : MonoBehaviour
 		// everything was right, every card is reset.
 		if (!correct) {
 			foreach (Transform card in cards) {
-				CardController scripCard = card.GetComponent<CardController> ();
-				if (!scripCard.IsInStartPosition () && !scripCard.GetIsCorrect ()) {
-					scripCard.Reset ();
-					scripCard.SetLocked (false);
+				CardController cardController = card.GetComponent<CardController> ();
+				if (!cardController.IsInStartPosition () && !cardController.GetIsCorrect ()) {
+					cardController.Reset ();
+					cardController.SetLocked (false);
 				}
 			}
 		} else {
