@@ -77,8 +77,8 @@ public class GameControllerDND : MonoBehaviour {
 	public void CheckWordsPlaced()
 	{
 		bool allSlotsInUse = true;
-		foreach (Transform slot in boardPins) {
-			if (slot.GetComponent<BoardPinController> ().GetLastUsed () == null)
+		foreach (Transform pin in boardPins) {
+			if (pin.GetComponent<BoardPinController> ().GetLastUsed () == null)
 				allSlotsInUse = false;
 		}
 		evalButton.interactable = allSlotsInUse;
@@ -116,19 +116,19 @@ public class GameControllerDND : MonoBehaviour {
 		// Branches on the count from the last evaluation, so the count must be cleared after this,
 		// not before.
 		if (wordsCorrect == wordsTotal) {
-			foreach (Transform slot in boardPins) {
-				BoardPinController scrip = slot.GetComponent<BoardPinController> ();
-				if (!scrip.IsInStartPosition ()){
-					scrip.Reset ();
+			foreach (Transform pin in boardPins) {
+				BoardPinController pinController = pin.GetComponent<BoardPinController> ();
+				if (!pinController.IsInStartPosition ()){
+					pinController.Reset ();
 				}
 			}
 		} else {
-			foreach (Transform slot in boardPins) {
-				BoardPinController scrip = slot.GetComponent<BoardPinController> ();
+			foreach (Transform pin in boardPins) {
+				BoardPinController pinController = pin.GetComponent<BoardPinController> ();
 				// EvaluateTile is re-run to tell correct pins, which stay locked with their mark,
 				// from wrong ones, which go home.
-				if (!scrip.IsInStartPosition () && !scrip.EvaluateTile()){
-					scrip.Reset ();
+				if (!pinController.IsInStartPosition () && !pinController.EvaluateTile()){
+					pinController.Reset ();
 				}
 			}	
 		}
