@@ -155,8 +155,7 @@ public class LevelManager : MonoBehaviour
         // elsewhere.
         if (KeyboardManager.MyVars.MyScene.name != "Menu" && KeyboardManager.MyVars.MyScene.name != "End")
         {
-            PlayerController mPlayer = PlayerManagerInGame.MyVars.Player_.GetComponent<PlayerController>();
-            mPlayer.enabled = true;
+            PlayerManagerInGame.MyVars.Player_.GetComponent<PlayerController>().enabled = true;
         }
         AudioClipManager.MyVars.BgmusicAudioSource.volume = 1f;
         AudioClipManager.MyVars.PlayASound(AudioClipManager.MyVars.UIclick_X);
@@ -180,8 +179,7 @@ public class LevelManager : MonoBehaviour
 
         if (KeyboardManager.MyVars.MyScene.name != "Menu" && KeyboardManager.MyVars.MyScene.name != "End")
         {
-            PlayerController mPlayer = PlayerManagerInGame.MyVars.Player_.GetComponent<PlayerController>();
-            mPlayer.enabled = false;
+            PlayerManagerInGame.MyVars.Player_.GetComponent<PlayerController>().enabled = false;
         }
     }
 
