@@ -47,10 +47,8 @@ public class TouchPhaseGyroScope : MonoBehaviour
     {
         x = Input.gyro.rotationRate.x;
         y = Input.gyro.rotationRate.y;
-        float AXX = FilterGyroValues(x);
-        BasicCameraRotation_.RotateUpDown(AXX * sensitivity);
-        float Axy = FilterGyroValues(y);
-        BasicCameraRotation_.RotateRightLeft(Axy * sensitivity);
+        BasicCameraRotation_.RotateUpDown(FilterGyroValues(x) * sensitivity);
+        BasicCameraRotation_.RotateRightLeft(FilterGyroValues(y) * sensitivity);
        
     }
 
