@@ -9,8 +9,7 @@ public class SRTParser
 {
 	public SRTParser(string textAssetResourcePath)
 	{
-		var asset = Resources.Load<TextAsset>(textAssetResourcePath);
-		Load(asset);
+		Load(Resources.Load<TextAsset>(textAssetResourcePath));
 	}
 
 	public SRTParser(TextAsset textAsset)
