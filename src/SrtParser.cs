@@ -58,12 +58,12 @@ public class SRTParser
 					line = line.Replace(',', '.');
 					var times = line.Split(new[] { "-->" }, StringSplitOptions.RemoveEmptyEntries);
 					if (times.Length != 2
-						|| !TimeSpan.TryParse(times[0], out TimeSpan from1)
-						|| !TimeSpan.TryParse(times[1], out TimeSpan to1))
+						|| !TimeSpan.TryParse(times[0], out TimeSpan fromSpan)
+						|| !TimeSpan.TryParse(times[1], out TimeSpan toSpan))
 						continue;
 
-					from = from1.TotalSeconds;
-					to = to1.TotalSeconds;
+					from = fromSpan.TotalSeconds;
+					to = toSpan.TotalSeconds;
 
 					state = eReadState.Text;
 					break;
