@@ -268,9 +268,9 @@ public class ResultsManager : MonoBehaviour
             mainManager.activityData.score = 0;
             mainManager.Initialize();
             mainManager.checkGameState();
-            foreach (var Players in mainManager.GamePlayPlayers)
+            foreach (var player in mainManager.GamePlayPlayers)
             {
-                Players.SetActive(false);
+                player.SetActive(false);
             }
         }
 
