@@ -60,9 +60,9 @@ namespace lib
 
         IEnumerator loadSceneAsync(string sceneName, string bundlePath)
         {
-            GameObject fe = Instantiate(faderCanvas) as GameObject; //instantiate the FaderCanvas prefab
+            GameObject fe = Instantiate(faderCanvas); //instantiate the FaderCanvas prefab
             yield return fe.GetComponent<FaderCanvas>().FadeIn();
-            GameObject masterCanvas = Instantiate(faderCanvas) as GameObject;
+            GameObject masterCanvas = Instantiate(faderCanvas);
 
             yield return StartCoroutine(unloadAssetBundles());
             AssetBundleCreateRequest bundleRequest = AssetBundle.LoadFromFileAsync(rootBundlePath + bundlePath);
@@ -165,7 +165,7 @@ namespace lib
 
         public IEnumerator loadAssetAsync(string assetName, string bundlePath)
         {
-            GameObject emptyCanvas = Instantiate(faderCanvas) as GameObject; //instantiate the FaderCanvas prefab
+            GameObject emptyCanvas = Instantiate(faderCanvas); //instantiate the FaderCanvas prefab
             AssetBundleCreateRequest bundleRequest = AssetBundle.LoadFromFileAsync(rootBundlePath + bundlePath);
             while (!bundleRequest.isDone)
             {

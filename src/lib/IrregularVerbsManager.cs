@@ -132,7 +132,7 @@ namespace lib
             // Each row's three English cells are registered with their column's show-all toggle.
             foreach (IrregularVerb verb in IrregularVerbsList)
             {
-               GameObject verbObject =  Instantiate(prefabVerb as GameObject);
+               GameObject verbObject =  Instantiate(prefabVerb);
                 verbObject.GetComponent<Verb>().greekText.text = verb.greekText;
                 verbObject.GetComponent<Verb>().infinitive.text = verb.infinitive;
                 showAllInfinitive.GetComponent<ToggleVisibleAll>().texts.Add(verbObject.GetComponent<Verb>().infinitive);
