@@ -60,8 +60,7 @@ namespace lib
 
         IEnumerator loadSceneAsync(string sceneName, string bundlePath)
         {
-            GameObject fe = Instantiate(faderCanvas); //instantiate the FaderCanvas prefab
-            yield return fe.GetComponent<FaderCanvas>().FadeIn();
+            yield return Instantiate(faderCanvas).GetComponent<FaderCanvas>().FadeIn(); //instantiate the FaderCanvas prefab
             GameObject masterCanvas = Instantiate(faderCanvas);
 
             yield return StartCoroutine(unloadAssetBundles());

@@ -21,9 +21,7 @@ namespace lib
         public static bool GetConnectionStatus()
         {
             string htmlText = string.Empty;
-            var url = checkURL;
-
-            var httpWebRequest = (HttpWebRequest)HttpWebRequest.Create(url);
+            var httpWebRequest = (HttpWebRequest)HttpWebRequest.Create(checkURL);
 
             try
             {
