@@ -328,21 +328,21 @@ namespace lib
         {
             EventManager.Instance.RemoveListener<DownloadStartEvent>(onDownloadStart);
 
-            IDownloadStart eventReciver = GetComponent<IDownloadStart>();
+            IDownloadStart eventReceiver = GetComponent<IDownloadStart>();
 
-            if (eventReciver != null)
+            if (eventReceiver != null)
             {
-                eventReciver.OnDownloadStart(e);
+                eventReceiver.OnDownloadStart(e);
             }
         }
 
         void onDownloadProgress(DownloadProgressEvent e)
         {
-            IDownloadProgress eventReciver = GetComponent<IDownloadProgress>();
+            IDownloadProgress eventReceiver = GetComponent<IDownloadProgress>();
 
-            if (eventReciver != null)
+            if (eventReceiver != null)
             {
-                eventReciver.OnDownloadProgress(e);
+                eventReceiver.OnDownloadProgress(e);
             }
         }
 
@@ -351,11 +351,11 @@ namespace lib
             EventManager.Instance.RemoveListener<DownloadProgressEvent>(onDownloadProgress);
             EventManager.Instance.RemoveListener<DownloadCompleteEvent>(onDownloadComplete);
 
-            IDownloadComplete eventReciver = GetComponent<IDownloadComplete>();
+            IDownloadComplete eventReceiver = GetComponent<IDownloadComplete>();
 
-            if (eventReciver != null)
+            if (eventReceiver != null)
             {
-                eventReciver.OnDownloadComplete(e);
+                eventReceiver.OnDownloadComplete(e);
             }
         }
 
@@ -363,11 +363,11 @@ namespace lib
         {
             EventManager.Instance.RemoveListener<ConnectionFailedEvent>(onConnectionFailed);
 
-            IConnectionFailed eventReciver = GetComponent<IConnectionFailed>();
+            IConnectionFailed eventReceiver = GetComponent<IConnectionFailed>();
 
-            if (eventReciver != null)
+            if (eventReceiver != null)
             {
-                eventReciver.OnConnectionFailed(e);
+                eventReceiver.OnConnectionFailed(e);
             }
         }
 
