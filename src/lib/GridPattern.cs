@@ -10,7 +10,7 @@ namespace lib
 	public class GridPattern  {
 		public List<GameObject> returnList = new List<GameObject>();
 		private bool reverse;
-		private List<GameObject> xList;
+		private List<GameObject> lastSelection;
 		/// <summary>
 		/// Use this for getting the word from grid startPos to endPos
 		/// </summary>
@@ -46,12 +46,12 @@ namespace lib
 			//Keep the last valid selection
 			if(sortedList.Count > 0)
 			{
-				xList = new List<GameObject>();
-				xList.AddRange(sortedList);
+				lastSelection = new List<GameObject>();
+				lastSelection.AddRange(sortedList);
 				return sortedList;
 			}
 
-			return xList;
+			return lastSelection;
 		}
 
 		private bool Right(Vector2 startPos, Vector2 endPos, Vector2 letterPos)
