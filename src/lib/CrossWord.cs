@@ -59,9 +59,9 @@ namespace lib
                 if (!allWords.Contains(item.word))
                     allWords.Add(item.word);
 
-                foreach (var word in item.word)
+                foreach (var letter in item.word)
                 {
-                    word.GetComponent<Letter>().Init(item.word);
+                    letter.GetComponent<Letter>().Init(item.word);
                 }
             }
 
