@@ -60,9 +60,8 @@ namespace lib
 
         IEnumerator loadSceneAsync(string sceneName, string bundlePath)
         {
-            GameObject fe = Instantiate(faderCanvas) as GameObject; //instantiate the FaderCanvas prefab
-            yield return fe.GetComponent<FaderCanvas>().FadeIn();
-            GameObject masterCanvas = Instantiate(faderCanvas) as GameObject;
+            yield return Instantiate(faderCanvas).GetComponent<FaderCanvas>().FadeIn(); //instantiate the FaderCanvas prefab
+            GameObject masterCanvas = Instantiate(faderCanvas);
 
             yield return StartCoroutine(unloadAssetBundles());
             AssetBundleCreateRequest bundleRequest = AssetBundle.LoadFromFileAsync(rootBundlePath + bundlePath);
@@ -165,7 +164,7 @@ namespace lib
 
         public IEnumerator loadAssetAsync(string assetName, string bundlePath)
         {
-            GameObject emptyCanvas = Instantiate(faderCanvas) as GameObject; //instantiate the FaderCanvas prefab
+            GameObject emptyCanvas = Instantiate(faderCanvas); //instantiate the FaderCanvas prefab
             AssetBundleCreateRequest bundleRequest = AssetBundle.LoadFromFileAsync(rootBundlePath + bundlePath);
             while (!bundleRequest.isDone)
             {
